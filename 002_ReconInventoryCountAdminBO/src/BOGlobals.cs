@@ -1,0 +1,34 @@
+using System;
+using System.Data.SqlClient;
+using System.Data.SqlTypes;
+
+namespace ReconInventoryCountAdminBO
+{
+    public class BOGlobals
+    {
+        public static System.Data.SqlClient.SqlConnection conn;
+        public static System.Data.SqlClient.SqlTransaction trans;
+
+        public static bool gbInTransaction;
+        public static bool gbTransactionError;
+
+        public static string gsServer;
+        public static string gsDatabase;
+        public static string gsUser;
+        public static string gsPassword;
+        public static int glUID;
+
+        public static Guid GUID_ZERO;
+
+        public static int GetMonthDifference(DateTime startDate, DateTime endDate)
+        {
+            int monthsApart = Math.Abs(12 * (startDate.Year - endDate.Year) + (startDate.Month - endDate.Month));
+            return monthsApart;
+        }
+
+        public static decimal CALSALORRoundCurrency(decimal amount)
+        {
+            return decimal.Round(amount, 2);
+        }  
+    }
+}

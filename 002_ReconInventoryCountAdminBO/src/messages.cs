@@ -1,0 +1,52 @@
+using System.Data.SqlClient;
+
+namespace ReconInventoryCountAdminBO
+{
+	public enum enumGLFiscalYear_ERRORCODES
+	{
+		GLFISCALYEAR_OKAY,
+		GLFISCALYEAR_ERRORDUPLICATE
+	}
+
+	public enum enumGuidKey_ERRORCODES
+	{
+		GUIDKEY_OKAY,
+		GUIDKEY_ERRORDUPLICATE
+	}
+
+	public enum enumInventoryCount_ERRORCODES
+	{
+		INVENTORYCOUNT_OKAY,
+		INVENTORYCOUNT_ERRORDUPLICATE
+	}
+
+	public enum enumProductActDetail_ERRORCODES
+	{
+		PRODUCTACTDETAIL_OKAY,
+		PRODUCTACTDETAIL_ERRORDUPLICATE
+	}
+
+	public enum enumProductActHeader_ERRORCODES
+	{
+		PRODUCTACTHEADER_OKAY,
+		PRODUCTACTHEADER_ERRORDUPLICATE
+	}
+
+	public enum enumProductComponent_ERRORCODES
+	{
+		PRODUCTCOMPONENT_OKAY,
+		PRODUCTCOMPONENT_ERRORDUPLICATE
+	}
+
+	public enum enumProduct_ERRORCODES
+	{
+		PRODUCT_OKAY,
+		PRODUCT_ERRORDUPLICATE
+	}
+
+	public enum enumStockLocation_ERRORCODES
+	{
+		STOCKLOCATION_OKAY,
+		STOCKLOCATION_ERRORDUPLICATE
+	}
+}
