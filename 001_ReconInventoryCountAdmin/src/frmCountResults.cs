@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using ReconInventoryCountAdminBO;
-using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraSpreadsheet.Commands;
-using DevExpress.Office.Utils;
 using DevExpress.Spreadsheet;
 
 namespace ReconInventoryCountAdmin
@@ -66,7 +63,7 @@ namespace ReconInventoryCountAdmin
 
             cGuidKey oGuidKey = new cGuidKey();
             cStockLocation oStockLocation = new cStockLocation();
-            oGuidKey.Login("dbserver.example", "ReconMaster", "sa", "<password>");
+            oGuidKey.Login(Properties.Settings.Default.ReconServer, "ReconMaster", "sa", "<password>");
 
             //Count Number Of Rows
             RowCount = 0;

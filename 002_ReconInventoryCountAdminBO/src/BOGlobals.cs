@@ -4,19 +4,19 @@ using System.Data.SqlTypes;
 
 namespace ReconInventoryCountAdminBO
 {
-    public class BOGlobals
+    public static class BOGlobals
     {
         public static System.Data.SqlClient.SqlConnection conn;
         public static System.Data.SqlClient.SqlTransaction trans;
 
-        public static bool gbInTransaction;
-        public static bool gbTransactionError;
+        public static bool gbInTransaction = false;
+        public static bool gbTransactionError = false;
 
         public static string gsServer;
         public static string gsDatabase;
         public static string gsUser;
         public static string gsPassword;
-        public static int glUID;
+        public static int glUID = 0;
 
         public static Guid GUID_ZERO;
 
