@@ -23,6 +23,6 @@ if [ "${1:-}" = test ]; then
     sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\).*/\2 passed, \1 failed/p' TestResults.log | tail -1
     grep -q "Passed!" TestResults.log && ! grep -q "Failed!" TestResults.log
 else
-    dotnet build 001_ReconInventoryCountAdmin/src/ReconInventoryCountAdmin.csproj -nologo -v q
+    dotnet build 001_ReconInventoryCountAdmin/src/ReconInventoryCountAdmin.csproj -nologo -v q -clp:NoSummary
     mono 001_ReconInventoryCountAdmin/src/bin/Debug/net48/ReconInventoryCountAdmin.exe
 fi
