@@ -7,8 +7,9 @@ set -euo pipefail
 cd "$(dirname "$0")"
 
 missing=()
-command -v mono >/dev/null || missing+=(mono-devel)
-command -v xvfb-run >/dev/null || missing+=(xvfb xauth)
+dpkg -s mono-devel >/dev/null 2>&1 || missing+=(mono-devel)
+command -v xvfb-run >/dev/null || missing+=(xvfb)
+command -v xauth >/dev/null || missing+=(xauth)
 if [ ${#missing[@]} -gt 0 ]; then
     apt-get update -qq
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${missing[@]}" >/dev/null
