@@ -7,7 +7,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 
 missing=()
-dpkg -s mono-devel >/dev/null 2>&1 || missing+=(mono-devel)
+dpkg-query -W -f '${Status}' mono-devel 2>/dev/null | grep -q "ok installed" || missing+=(mono-devel)
 command -v xvfb-run >/dev/null || missing+=(xvfb)
 command -v xauth >/dev/null || missing+=(xauth)
 if [ ${#missing[@]} -gt 0 ]; then
