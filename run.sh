@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Installs what this machine lacks (Mono, Xvfb), starts the SQL Server stand-in (stubs/SqlServer) and
 #   bash run.sh test   builds everything and runs all tests under Xvfb;
-#   bash run.sh        builds and starts the program in a window on $DISPLAY.
+#   bash run.sh        builds and starts the program in a window on $DISPLAY (with no display, on Xvfb's).
 # Either way the stand-in, and PostgreSQL when it started it, are stopped at the end.
 set -euo pipefail
 cd "$(dirname "$0")"
@@ -24,6 +24,7 @@ if [ "${1:-}" = test ]; then
     sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\).*/\2 passed, \1 failed/p' TestResults.log | tail -1
     grep -q "Passed!" TestResults.log && ! grep -q "Failed!" TestResults.log
 else
-    dotnet build 001_ReconInventoryCountAdmin/src/ReconInventoryCountAdmin.csproj -nologo -v q -clp:NoSummary
-    mono 001_ReconInventoryCountAdmin/src/bin/Debug/net48/ReconInventoryCountAdmin.exe
+    dotnet build 001_ReconInventoryCountAdmin/src/ReconInventoryCountAdmin.csproj -nologo -v q
+    exe=001_ReconInventoryCountAdmin/src/bin/Debug/net48/ReconInventoryCountAdmin.exe
+    if [ -n "${DISPLAY:-}" ]; then mono "$exe"; else xvfb-run -a -s "-screen 0 1400x700x24" mono "$exe"; fi
 fi

@@ -37,7 +37,7 @@ if [ "$(psql -c "SELECT shobj_description(oid, 'pg_database') FROM pg_database W
     psql -d reconmaster -c "SET ROLE recon" -f "$here/schema.sql"
 fi
 
-dotnet build "$here/SqlServer.csproj" -nologo -v q -clp:NoSummary -o "$run/bin"
+dotnet build "$here/SqlServer.csproj" -nologo -v q -o "$run/bin"
 [ -f "$run/sqlserver.pid" ] && kill "$(cat "$run/sqlserver.pid")" 2>/dev/null || true
 RECON_PG="Host=127.0.0.1;Port=$port;Username=recon;Password=recon;Database=reconmaster" \
     nohup dotnet "$run/bin/SqlServer.dll" "$here/schema.sql" > "$run/sqlserver.log" 2>&1 &
