@@ -27,8 +27,9 @@ static class Procedures
         List<string> a = Arguments(call.Groups[3].Value);
         int n = columns.Count - 1;
         bool commit = call.Groups[2].Value.Equals("Commit", StringComparison.OrdinalIgnoreCase);
-        if (columns.Count == 0 || a.Count != n + (commit ? 4 : 5))
-            throw new PostgresException(string.Format("zsp_{0}{1} expects {2} arguments", table, call.Groups[2].Value, n + (commit ? 4 : 5)), "ERROR", "ERROR", "42883");
+        int expected = n + (commit ? 4 : 5);
+        if (columns.Count == 0 || a.Count != expected)
+            throw new PostgresException(string.Format("zsp_{0}{1} expects {2} arguments", table, call.Groups[2].Value, expected), "ERROR", "ERROR", "42883");
 
         Statement statement = new Statement(table, columns, pg, a[n + 1] != "0");
         string key = columns[0].Name;
