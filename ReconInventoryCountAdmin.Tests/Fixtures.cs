@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -27,6 +28,21 @@ namespace ReconInventoryCountAdmin.Tests
             BOGlobals.glUID = 0;
             new cGuidKey().Login("127.0.0.1", "ReconMaster", "sa", "x");
             Query(string.Join("; ", Tables.Select(t => "DELETE FROM " + t + "; DELETE FROM zz" + t)));
+        }
+
+        /// <summary>Runs a step on a machine whose culture writes 10,5 and 2026.12.01 09.30.00.</summary>
+        protected static void OnFinnishMachine(Action step)
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fi-FI");
+            try
+            {
+                step();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         /// <summary>The rows of a query, for tables that no business object reads back.</summary>

@@ -9,6 +9,7 @@ namespace ReconInventoryCountAdmin.Tests
     public class FormTests : FormTest
     {
         const string A = "aaaaaaaa-0000-0000-0000-000000000001", B = "aaaaaaaa-0000-0000-0000-000000000002", C = "aaaaaaaa-0000-0000-0000-000000000003";
+        const string D = "aaaaaaaa-0000-0000-0000-000000000004", Unmapped = "77777777-7777-7777-7777-777777777777";
 
         [Fact]
         public void StartOpensTheWindowWithItsResource()
@@ -32,7 +33,9 @@ namespace ReconInventoryCountAdmin.Tests
             row[13] = 10.5;
             row[21] = -25.5;
 
-            Assert.Equal(new[] { "No Items" }, Import(Xlsx(Sheet(row))));
+            // On a machine whose culture writes 10,5 the sheet's numbers are stored just the same.
+            string workbook = Xlsx(Sheet(row));
+            OnFinnishMachine(() => Assert.Equal(new[] { "No Items" }, Import(workbook)));
 
             cInventoryCount count = Count("");
             Assert.Equal(1, count.ListCount());
@@ -155,7 +158,8 @@ namespace ReconInventoryCountAdmin.Tests
             Assert.Equal(new[] { "Operation Complete" }, Import(Csv(Sheet(
                 Row(A, P1, "Dec Count", "WID-100", "-3", "-25.5", countDate: "2026-12-02 08:00:00"),
                 Row(B, P2, "Dec Count", "GAD-200", "4", "10"),
-                Row(C, P1, "Dec Count", "ZED-000", "0", "0"))), false, out closed));
+                Row(C, P1, "Dec Count", "ZED-000", "0", "0"),
+                Row(D, Unmapped, "Dec Count", "NEW-300", "2", "5"))), false, out closed));
             Assert.True(closed);
 
             cProductActHeader header = new cProductActHeader();
@@ -181,8 +185,9 @@ namespace ReconInventoryCountAdmin.Tests
             Assert.Equal(header.ProductActHeaderId, a.ProductActHeaderId);
             Assert.Equal((int)lines[0][0], a.ProductActDetailId);
             Assert.Equal((int)lines[1][0], Count("InventoryCountId = '" + B + "'").ProductActDetailId);
-            // A zero variance gets no line and stays unadjusted.
+            // A zero variance, or a product with no mapping, gets no line and stays unadjusted.
             Assert.Equal("N", Count("InventoryCountId = '" + C + "'").Adjusted);
+            Assert.Equal("N", Count("InventoryCountId = '" + D + "'").Adjusted);
         }
 
         [Fact]

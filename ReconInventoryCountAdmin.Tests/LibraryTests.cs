@@ -47,6 +47,10 @@ namespace ReconInventoryCountAdmin.Tests
             Assert.True(product.EOF());
             product.MoveFirst();
             Assert.False(product.EOF());
+            // Stepping back before the first row stays there.
+            product.MovePrevious();
+            product.MovePrevious();
+            Assert.True(product.EOF());
 
             product.Load("");
             product.Find("C-3");
@@ -168,6 +172,11 @@ namespace ReconInventoryCountAdmin.Tests
         [Fact]
         public void ChangeLogListsInsertsUpdatesAndDeletesBetweenTwoTimes()
         {
+            OnFinnishMachine(ChangeLog);
+        }
+
+        static void ChangeLog()
+        {
             DateTime from = DateTime.Now.AddSeconds(-1);
             Product("A-1");
             Product("B-2");
@@ -217,6 +226,8 @@ namespace ReconInventoryCountAdmin.Tests
             Assert.Equal("EXEC zsp_GuidKeyDelete '" + id + "', 'UOM', 7, 1, 5,'',0", key.GetDeleteCommand());
             Assert.Equal("GuidKeyId\tForTable\tIntKeyId", key.ColumnHeading());
             Assert.Equal(id + "\tUOM\t7", key.ColumnList());
+            key.ForTable = "Unit, Each";
+            Assert.Equal(id + "\tUnit, Each\t7", key.ColumnList());
 
             Assert.Equal(22, BOGlobals.GetMonthDifference(new DateTime(2026, 11, 30), new DateTime(2025, 1, 1)));
             Assert.Equal(22, BOGlobals.GetMonthDifference(new DateTime(2025, 1, 1), new DateTime(2026, 11, 30)));

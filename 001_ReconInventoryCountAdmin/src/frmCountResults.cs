@@ -256,9 +256,18 @@ namespace ReconInventoryCountAdmin
 
                 oGuidKey.Load(string.Format("GuidKeyId = '{0}' AND ForTable = 'Product'", oInventoryCount.ProductId));
                 oProductActDetail.ProductId = oGuidKey.IntKeyId;
+                bool bMapped = oGuidKey.EOF() == false;
 
                 oGuidKey.Load(string.Format("GuidKeyId = '{0}' AND ForTable = 'UOM'", oInventoryCount.UomId));
                 oProductActDetail.UomId = oGuidKey.IntKeyId;
+
+                // A row whose product or unit has no key mapping gets no line and stays unadjusted,
+                // so it is picked up again on a later run.
+                if (bMapped == false || oGuidKey.EOF() == true)
+                {
+                    oInventoryCount.MoveNext();
+                    continue;
+                }
 
                 oStockLocation.Load(string.Format("StockLocationId = '{0}'", oInventoryCount.StockLocationId));
                 oProductActDetail.StockRoomId = oStockLocation.StockroomId;

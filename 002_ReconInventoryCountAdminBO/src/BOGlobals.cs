@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
+using System.Text.RegularExpressions;
 
 namespace ReconInventoryCountAdminBO
 {
@@ -30,5 +31,11 @@ namespace ReconInventoryCountAdminBO
         {
             return decimal.Round(amount, 2);
         }  
+
+        /// <summary>The values of an insert list with {tab} between them; a ", " inside a quoted value stays.</summary>
+        internal static string TabValues(string sValues)
+        {
+            return Regex.Replace(sValues, "('[^']*')+|, ", m => m.Value == ", " ? "{tab}" : m.Value);
+        }
     }
 }

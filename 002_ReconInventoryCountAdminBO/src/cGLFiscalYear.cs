@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
+using System.Globalization;
 
 namespace ReconInventoryCountAdminBO
 {
@@ -378,7 +379,7 @@ namespace ReconInventoryCountAdminBO
 
         public void MovePrevious()
         {
-            if (iRowPointer == 0)
+            if (iRowPointer <= 0)
                 iRowPointer = -1;
             else if (iRowPointer <= iRowCount)
                 iRowPointer--;
@@ -467,13 +468,13 @@ namespace ReconInventoryCountAdminBO
                 case "YearEnding":
                     return mtProps.YearEnding.ToString();
                 case "FromDate":
-                    return "'" + mtProps.FromDate.ToString(SQL_TS_FORMAT) + "'";
+                    return "'" + mtProps.FromDate.ToString(SQL_TS_FORMAT, CultureInfo.InvariantCulture) + "'";
                 case "ToDate":
-                    return "'" + mtProps.ToDate.ToString(SQL_TS_FORMAT) + "'";
+                    return "'" + mtProps.ToDate.ToString(SQL_TS_FORMAT, CultureInfo.InvariantCulture) + "'";
                 case "IsCurrent":
                     return "'" + mtProps.IsCurrent.ToString().Trim().Replace("'", "''") + "'";
                 case "WIPHoursBalFwd":
-                    return mtProps.WIPHoursBalFwd.ToString();
+                    return mtProps.WIPHoursBalFwd.ToString(CultureInfo.InvariantCulture);
                 default:
                     return "";
             }
@@ -530,7 +531,7 @@ namespace ReconInventoryCountAdminBO
                 BOGlobals.conn.Open();
             }
 
-            string sSQL = string.Format("exec zsp_GLFiscalYearCommit {0}, {1}, {2}, '', {3}", mtProps.GLFiscalYearId.ToString(), InsertValues(), miAuditLevel.ToString(), BOGlobals.glUID.ToString());
+            string sSQL = string.Format("exec zsp_GLFiscalYearCommit {0}, {1}, {2}, '', {3}", mtProps.GLFiscalYearId.ToString(), InsertValues(), miAuditLevel.ToString(), mlUID.ToString());
             SqlCommand cmd;
             if (BOGlobals.gbInTransaction == false)
                 cmd = new SqlCommand(sSQL, BOGlobals.conn);
@@ -572,7 +573,7 @@ namespace ReconInventoryCountAdminBO
                 BOGlobals.conn.Open();
             }
 
-            sSQL = string.Format("exec zsp_GLFiscalYearDelete {0}, {1}, {2}, {3}, '', {4}", mtProps.GLFiscalYearId.ToString(), InsertValues(), miAuditLevel, BOGlobals.glUID.ToString(), sHardDelete);
+            sSQL = string.Format("exec zsp_GLFiscalYearDelete {0}, {1}, {2}, {3}, '', {4}", mtProps.GLFiscalYearId.ToString(), InsertValues(), miAuditLevel, mlUID.ToString(), sHardDelete);
 
             SqlCommand cmd;
             if (BOGlobals.gbInTransaction == false)
@@ -606,7 +607,7 @@ namespace ReconInventoryCountAdminBO
                 BOGlobals.conn.Open();
             }
 
-            sSQL = string.Format("exec zsp_GLFiscalYearDelete {0}, {1}, {2}, {3}, '{4}', {5}", mtProps.GLFiscalYearId.ToString(), InsertValues(), miAuditLevel.ToString(), BOGlobals.glUID.ToString(), sCriteria.Replace("'", "''"), sHardDelete);
+            sSQL = string.Format("exec zsp_GLFiscalYearDelete {0}, {1}, {2}, {3}, '{4}', {5}", mtProps.GLFiscalYearId.ToString(), InsertValues(), miAuditLevel.ToString(), mlUID.ToString(), sCriteria.Replace("'", "''"), sHardDelete);
 
             SqlCommand cmd;
             if (BOGlobals.gbInTransaction == false)
@@ -755,11 +756,11 @@ namespace ReconInventoryCountAdminBO
 
             if (BOGlobals.gbInTransaction == false)
             {
-                dataAdapter = new SqlDataAdapter(new SqlCommand("SELECT " + LoadFields() + " FROM zzGLFiscalYear GLFiscalYear WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' ORDER BY zzTs", BOGlobals.conn));
+                dataAdapter = new SqlDataAdapter(new SqlCommand("SELECT " + LoadFields() + " FROM zzGLFiscalYear GLFiscalYear WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' ORDER BY zzTs", BOGlobals.conn));
             }
             else
             {
-                dataAdapter = new SqlDataAdapter(new SqlCommand("SELECT " + LoadFields() + " FROM zzGLFiscalYear GLFiscalYear WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' ORDER BY zzTs", BOGlobals.conn, BOGlobals.trans));
+                dataAdapter = new SqlDataAdapter(new SqlCommand("SELECT " + LoadFields() + " FROM zzGLFiscalYear GLFiscalYear WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' ORDER BY zzTs", BOGlobals.conn, BOGlobals.trans));
             }
 
             ds = new DataSet();
@@ -789,17 +790,17 @@ namespace ReconInventoryCountAdminBO
 
         private void LoadInsertsUpdatesBase(DateTime dFrom, DateTime dTo)
         {
-            LoadBase("GLFiscalYearId IN (SELECT GLFiscalYearId FROM zzGLFiscalYear WHERE zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzAction IN ('I','U'))");
+            LoadBase("GLFiscalYearId IN (SELECT GLFiscalYearId FROM zzGLFiscalYear WHERE zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzAction IN ('I','U'))");
         }
 
         public string GetDeleteCommand()
         {
-            return string.Format("EXEC zsp_GLFiscalYearDelete {0}, {1}, {2}, {3},'',0", mtProps.GLFiscalYearId, InsertValues(), miAuditLevel, BOGlobals.glUID);
+            return string.Format("EXEC zsp_GLFiscalYearDelete {0}, {1}, {2}, {3},'',0", mtProps.GLFiscalYearId, InsertValues(), miAuditLevel, mlUID);
         }
 
         public string GetCommitCommand()
         {
-            return string.Format("EXEC zsp_GLFiscalYearCommit {0}, {1}, {2}, '', {3}", mtProps.GLFiscalYearId, InsertValues(), miAuditLevel, BOGlobals.glUID);
+            return string.Format("EXEC zsp_GLFiscalYearCommit {0}, {1}, {2}, '', {3}", mtProps.GLFiscalYearId, InsertValues(), miAuditLevel, mlUID);
         }
 
         public int ListCount()
@@ -837,7 +838,7 @@ namespace ReconInventoryCountAdminBO
 
         public string ColumnList()
         {
-            return (mtProps.GLFiscalYearId + "{tab}" + InsertValues().Replace(", ", "{tab}")).Replace("\r\n", "<LF>").Replace("\t", "").Replace("'", "").Replace("{tab}", "\t");
+            return (mtProps.GLFiscalYearId + "{tab}" + BOGlobals.TabValues(InsertValues())).Replace("\r\n", "<LF>").Replace("\t", "").Replace("'", "").Replace("{tab}", "\t");
         }
 
         public void UiToObj(string asName, string asValue, bool bMassUpdateMode = false)

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 namespace ReconInventoryCountAdminBO
 {
 	public class cGuidKey
@@ -238,7 +239,7 @@ namespace ReconInventoryCountAdminBO
 			}
 			public void MovePrevious()
 			{
-				if (iRowPointer == 0)
+				if (iRowPointer <= 0)
 				{
 					iRowPointer = -1;
 				}
@@ -357,7 +358,7 @@ namespace ReconInventoryCountAdminBO
 				}
 				string sql;
 
-				sql = string.Format("exec zsp_GuidKeyCommit '{0}', {1}, {2}, '', {3}", mtProps.GuidKeyId, InsertValues(), miAuditLevel, BOGlobals.glUID);
+				sql = string.Format("exec zsp_GuidKeyCommit '{0}', {1}, {2}, '', {3}", mtProps.GuidKeyId, InsertValues(), miAuditLevel, mlUID);
 				System.Data.SqlClient.SqlCommand sqlCommit;
 				if (!BOGlobals.gbInTransaction)
 				{
@@ -393,7 +394,7 @@ namespace ReconInventoryCountAdminBO
 					BOGlobals.conn = new System.Data.SqlClient.SqlConnection("server=" + BOGlobals.gsServer + ";database=" + BOGlobals.gsDatabase + ";user=" + BOGlobals.gsUser + ";password=" + BOGlobals.gsPassword);
 					BOGlobals.conn.Open();
 				}
-				sql = string.Format("exec zsp_GuidKeyDelete '{0}', {1}, {2}, {3}, '', {4}", mtProps.GuidKeyId, InsertValues(), miAuditLevel, BOGlobals.glUID, hardDelete);
+				sql = string.Format("exec zsp_GuidKeyDelete '{0}', {1}, {2}, {3}, '', {4}", mtProps.GuidKeyId, InsertValues(), miAuditLevel, mlUID, hardDelete);
 				System.Data.SqlClient.SqlCommand sqlCommit;
 				if (!BOGlobals.gbInTransaction)
 				{
@@ -419,7 +420,7 @@ namespace ReconInventoryCountAdminBO
 					BOGlobals.conn = new System.Data.SqlClient.SqlConnection("server=" + BOGlobals.gsServer + ";database=" + BOGlobals.gsDatabase + ";user=" + BOGlobals.gsUser + ";password=" + BOGlobals.gsPassword);
 					BOGlobals.conn.Open();
 				}
-				sql = string.Format("exec zsp_GuidKeyDelete '{0}', {1}, {2}, {3}, '{4}', {5}", mtProps.GuidKeyId, InsertValues(), miAuditLevel, BOGlobals.glUID, sCriteria.Replace("'", "''"), hardDelete);
+				sql = string.Format("exec zsp_GuidKeyDelete '{0}', {1}, {2}, {3}, '{4}', {5}", mtProps.GuidKeyId, InsertValues(), miAuditLevel, mlUID, sCriteria.Replace("'", "''"), hardDelete);
 				System.Data.SqlClient.SqlCommand sqlCommit;
 				if (!BOGlobals.gbInTransaction)
 				{
@@ -554,12 +555,12 @@ namespace ReconInventoryCountAdminBO
 				System.Data.SqlClient.SqlCommand sqlSelect;
 				if (!BOGlobals.gbInTransaction)
 				{
-					sql = "SELECT " + LoadFields() + " FROM zzGuidKey GuidKey WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' ORDER BY zzTs";
+					sql = "SELECT " + LoadFields() + " FROM zzGuidKey GuidKey WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' ORDER BY zzTs";
 					sqlSelect = new System.Data.SqlClient.SqlCommand(sql, BOGlobals.conn);
 				}
 				else
 				{
-					sql = "SELECT " + LoadFields() + " FROM zzGuidKey GuidKey WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' ORDER BY zzTs";
+					sql = "SELECT " + LoadFields() + " FROM zzGuidKey GuidKey WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' ORDER BY zzTs";
 					sqlSelect = new System.Data.SqlClient.SqlCommand(sql, BOGlobals.conn, BOGlobals.trans);
 				}
 				System.Data.SqlClient.SqlDataAdapter sqlCommit = new System.Data.SqlClient.SqlDataAdapter(sqlSelect);
@@ -586,15 +587,15 @@ namespace ReconInventoryCountAdminBO
 			}
 			private void LoadInsertsUpdatesBase(System.DateTime dFrom, System.DateTime dTo)
 			{
-				LoadBase("GuidKeyId IN (SELECT GuidKeyId FROM zzGuidKey WHERE zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzAction IN ('I','U'))", 0);
+				LoadBase("GuidKeyId IN (SELECT GuidKeyId FROM zzGuidKey WHERE zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzAction IN ('I','U'))", 0);
 			}
 			public string GetDeleteCommand()
 			{
-				return string.Format("EXEC zsp_GuidKeyDelete '{0}', {1}, {2}, {3},'',0", mtProps.GuidKeyId, InsertValues(), miAuditLevel, BOGlobals.glUID);
+				return string.Format("EXEC zsp_GuidKeyDelete '{0}', {1}, {2}, {3},'',0", mtProps.GuidKeyId, InsertValues(), miAuditLevel, mlUID);
 			}
 			public string GetCommitCommand()
 			{
-				return string.Format("EXEC zsp_GuidKeyCommit '{0}', {1}, {2}, '', {3}", mtProps.GuidKeyId, InsertValues(), miAuditLevel, BOGlobals.glUID);
+				return string.Format("EXEC zsp_GuidKeyCommit '{0}', {1}, {2}, '', {3}", mtProps.GuidKeyId, InsertValues(), miAuditLevel, mlUID);
 			}
 			public int ListCount()
 			{
@@ -630,7 +631,7 @@ namespace ReconInventoryCountAdminBO
 			}
 			public string ColumnList()
 			{
-				return ( mtProps.GuidKeyId.ToString() + "{tab}" + InsertValues().ToString().Replace(", ", "{tab}")).Replace("\r\n","<LF>").Replace("\t","").Replace("'","").Replace("{tab}", "\t");
+				return ( mtProps.GuidKeyId.ToString() + "{tab}" + BOGlobals.TabValues(InsertValues())).Replace("\r\n","<LF>").Replace("\t","").Replace("'","").Replace("{tab}", "\t");
 			}
 			
 

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 
 namespace ReconInventoryCountAdminBO
 {
@@ -414,7 +415,7 @@ namespace ReconInventoryCountAdminBO
 
       public void MovePrevious()
       {
-         if (iRowPointer == 0)
+         if (iRowPointer <= 0)
          {
             iRowPointer = -1;
             return;
@@ -496,21 +497,21 @@ namespace ReconInventoryCountAdminBO
             case "StockLocationId": return "'" + mtProps.StockLocationId.ToString() + "'";
             case "CountById": return "'" + mtProps.CountById.ToString() + "'";
             case "PhysicalCountName": return "'" + mtProps.PhysicalCountName.ToString().Trim().Replace("'", "''") + "'";
-            case "PhysicalCountDate": return "'" + mtProps.PhysicalCountDate.ToString(DATE_OUT_FORMAT) + "'";
+            case "PhysicalCountDate": return "'" + mtProps.PhysicalCountDate.ToString(DATE_OUT_FORMAT, CultureInfo.InvariantCulture) + "'";
             case "StockLocation": return "'" + mtProps.StockLocation.ToString().Trim().Replace("'", "''") + "'";
             case "PartNumber": return "'" + mtProps.PartNumber.ToString().Trim().Replace("'", "''") + "'";
             case "PartDescription": return "'" + mtProps.PartDescription.ToString().Trim().Replace("'", "''") + "'";
             case "UnitOfMeasure": return "'" + mtProps.UnitOfMeasure.ToString().Trim().Replace("'", "''") + "'";
             case "StockStatus": return "'" + mtProps.StockStatus.ToString().Trim().Replace("'", "''") + "'";
-            case "StockQty": return mtProps.StockQty.ToString();
-            case "StockValue": return mtProps.StockValue.ToString();
-            case "CountQty": return mtProps.CountQty.ToString();
+            case "StockQty": return mtProps.StockQty.ToString(CultureInfo.InvariantCulture);
+            case "StockValue": return mtProps.StockValue.ToString(CultureInfo.InvariantCulture);
+            case "CountQty": return mtProps.CountQty.ToString(CultureInfo.InvariantCulture);
             case "ZeroEntered": return "'" + mtProps.ZeroEntered.ToString().Trim().Replace("'", "''") + "'";
             case "CountedBy": if(mtProps.CountedBy.ToString().Trim() == "") { return "Null"; } return "'" + mtProps.CountedBy.ToString().Trim().Replace("'", "''") + "'";
-            case "CountTs": if(mtProps.CountTs == Convert.ToDateTime("1900/01/01")) { return "Null"; } return "'" + mtProps.CountTs.ToString(DATE_OUT_FORMAT) + "'";
+            case "CountTs": if(mtProps.CountTs == Convert.ToDateTime("1900/01/01")) { return "Null"; } return "'" + mtProps.CountTs.ToString(DATE_OUT_FORMAT, CultureInfo.InvariantCulture) + "'";
             case "AddIn": return "'" + mtProps.AddIn.ToString().Trim().Replace("'", "''") + "'";
-            case "VarQty": return mtProps.VarQty.ToString();
-            case "VarValue": return mtProps.VarValue.ToString();
+            case "VarQty": return mtProps.VarQty.ToString(CultureInfo.InvariantCulture);
+            case "VarValue": return mtProps.VarValue.ToString(CultureInfo.InvariantCulture);
             case "MarkAsCounted": return "'" + mtProps.MarkAsCounted.ToString().Trim().Replace("'", "''") + "'";
             case "ProductActHeaderId": if(mtProps.ProductActHeaderId == 0) { return "Null"; } return mtProps.ProductActHeaderId.ToString();
             case "ProductActDetailId": if(mtProps.ProductActDetailId == 0) { return "Null"; } return mtProps.ProductActDetailId.ToString();
@@ -617,7 +618,7 @@ namespace ReconInventoryCountAdminBO
             BOGlobals.conn = new SqlConnection("server=" + BOGlobals.gsServer + ";database=" + BOGlobals.gsDatabase + ";user=" + BOGlobals.gsUser + ";password=" + BOGlobals.gsPassword);
             BOGlobals.conn.Open();
          }
-         string sCommand = string.Format("exec zsp_InventoryCountCommit '{0}', {1}, {2}, '', {3}", mtProps.InventoryCountId.ToString(), InsertValues(), miAuditLevel, BOGlobals.glUID.ToString());
+         string sCommand = string.Format("exec zsp_InventoryCountCommit '{0}', {1}, {2}, '', {3}", mtProps.InventoryCountId.ToString(), InsertValues(), miAuditLevel, mlUID.ToString());
          SqlCommand SqlCmd;
          if (!BOGlobals.gbInTransaction)
          {
@@ -654,7 +655,7 @@ namespace ReconInventoryCountAdminBO
             BOGlobals.conn = new SqlConnection("server=" + BOGlobals.gsServer + ";database=" + BOGlobals.gsDatabase + ";user=" + BOGlobals.gsUser + ";password=" + BOGlobals.gsPassword);
             BOGlobals.conn.Open();
          }
-         sCommand = string.Format("exec zsp_InventoryCountDelete '{0}', {1}, {2}, {3}, '', {4}", mtProps.InventoryCountId.ToString(), InsertValues(), miAuditLevel, BOGlobals.glUID.ToString(), sHard);
+         sCommand = string.Format("exec zsp_InventoryCountDelete '{0}', {1}, {2}, {3}, '', {4}", mtProps.InventoryCountId.ToString(), InsertValues(), miAuditLevel, mlUID.ToString(), sHard);
          SqlCommand SqlCmd;
          if (!BOGlobals.gbInTransaction)
          {
@@ -681,7 +682,7 @@ namespace ReconInventoryCountAdminBO
             BOGlobals.conn = new SqlConnection("server=" + BOGlobals.gsServer + ";database=" + BOGlobals.gsDatabase + ";user=" + BOGlobals.gsUser + ";password=" + BOGlobals.gsPassword);
             BOGlobals.conn.Open();
          }
-         sCommand = string.Format("exec zsp_InventoryCountDelete '{0}', {1}, {2}, {3}, '{4}', {5}", mtProps.InventoryCountId.ToString(), InsertValues(), miAuditLevel, BOGlobals.glUID.ToString(), sCriteria.Replace("'", "''"), sHard);
+         sCommand = string.Format("exec zsp_InventoryCountDelete '{0}', {1}, {2}, {3}, '{4}', {5}", mtProps.InventoryCountId.ToString(), InsertValues(), miAuditLevel, mlUID.ToString(), sCriteria.Replace("'", "''"), sHard);
          SqlCommand SqlCmd;
          if (!BOGlobals.gbInTransaction)
          {
@@ -827,11 +828,11 @@ namespace ReconInventoryCountAdminBO
          SqlDataAdapter dataAdapter;
          if (!BOGlobals.gbInTransaction)
          {
-            dataAdapter = new SqlDataAdapter("SELECT " + LoadFields() + " FROM zzInventoryCount InventoryCount WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' ORDER BY zzTs", BOGlobals.conn);
+            dataAdapter = new SqlDataAdapter("SELECT " + LoadFields() + " FROM zzInventoryCount InventoryCount WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' ORDER BY zzTs", BOGlobals.conn);
          }
          else
          {
-            dataAdapter = new SqlDataAdapter(new SqlCommand("SELECT " + LoadFields() + " FROM zzInventoryCount InventoryCount WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' ORDER BY zzTs", BOGlobals.conn, BOGlobals.trans));
+            dataAdapter = new SqlDataAdapter(new SqlCommand("SELECT " + LoadFields() + " FROM zzInventoryCount InventoryCount WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' ORDER BY zzTs", BOGlobals.conn, BOGlobals.trans));
          }
          
          ds = new DataSet();
@@ -858,17 +859,17 @@ namespace ReconInventoryCountAdminBO
 
       private void LoadInsertsUpdatesBase(DateTime dFrom, DateTime dTo)
       {  
-         LoadBase("InventoryCountId IN (SELECT InventoryCountId FROM zzInventoryCount WHERE zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzAction IN ('I','U'))");
+         LoadBase("InventoryCountId IN (SELECT InventoryCountId FROM zzInventoryCount WHERE zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzAction IN ('I','U'))");
       }
 
       public string GetDeleteCommand()
       {
-         return string.Format("EXEC zsp_InventoryCountDelete '{0}', {1}, {2}, {3},'',0", mtProps.InventoryCountId, InsertValues(), miAuditLevel, BOGlobals.glUID);
+         return string.Format("EXEC zsp_InventoryCountDelete '{0}', {1}, {2}, {3},'',0", mtProps.InventoryCountId, InsertValues(), miAuditLevel, mlUID);
       }
 
       public string GetCommitCommand()
       {
-         return string.Format("EXEC zsp_InventoryCountCommit '{0}', {1}, {2}, '', {3}", mtProps.InventoryCountId, InsertValues(), miAuditLevel, BOGlobals.glUID);
+         return string.Format("EXEC zsp_InventoryCountCommit '{0}', {1}, {2}, '', {3}", mtProps.InventoryCountId, InsertValues(), miAuditLevel, mlUID);
       }
 
       public int ListCount() { return iRowCount; }
@@ -885,7 +886,7 @@ namespace ReconInventoryCountAdminBO
       public int GlobalUserID { get { return BOGlobals.glUID; } }
 
       public string ColumnHeading() { return LoadFields().Replace(", ", "\t"); }
-      public string ColumnList() { return ((mtProps.InventoryCountId.ToString() + "{tab}" + InsertValues().Replace(", ", "{tab}")).Replace("\r\n", "<LF>")).Replace("\t", "").Replace("'", "").Replace("{tab}", "\t"); }
+      public string ColumnList() { return ((mtProps.InventoryCountId.ToString() + "{tab}" + BOGlobals.TabValues(InsertValues())).Replace("\r\n", "<LF>")).Replace("\t", "").Replace("'", "").Replace("{tab}", "\t"); }
 
       public void UiToObj(string asName, string asValue, bool bMassUpdateMode = false) { }
       public void Initialize() { }

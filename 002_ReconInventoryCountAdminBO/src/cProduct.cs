@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 
 namespace ReconInventoryCountAdminBO
 {
@@ -895,7 +896,7 @@ namespace ReconInventoryCountAdminBO
     }
     public void MovePrevious()
     {
-      if(iRowPointer == 0)
+      if(iRowPointer <= 0)
       {
         iRowPointer = -1;
         return;
@@ -967,9 +968,9 @@ namespace ReconInventoryCountAdminBO
         case "ProductCategoryId":
           if (mtProps.ProductCategoryId == 0) return "Null"; else return mtProps.ProductCategoryId.ToString();
         case "LowOrderPoint":
-          return mtProps.LowOrderPoint.ToString();
+          return mtProps.LowOrderPoint.ToString(CultureInfo.InvariantCulture);
         case "HighOrderPoint":
-          return mtProps.HighOrderPoint.ToString();
+          return mtProps.HighOrderPoint.ToString(CultureInfo.InvariantCulture);
         case "ChargePST":
           return "\'" + mtProps.ChargePST.ToString().Trim().Replace("\'", "\'\'") + "\'";
         case "ChargeGST":
@@ -1015,9 +1016,9 @@ namespace ReconInventoryCountAdminBO
         case "CustomerOrderMessage":
           if (mtProps.CustomerOrderMessage.ToString().Trim() == "") return "Null"; else return "\'" + mtProps.CustomerOrderMessage.ToString().Trim().Replace("\'", "\'\'") + "\'";
         case "MinOrderFromCustomer":
-          if (mtProps.MinOrderFromCustomer == 0) return "Null"; else return mtProps.MinOrderFromCustomer.ToString();
+          if (mtProps.MinOrderFromCustomer == 0) return "Null"; else return mtProps.MinOrderFromCustomer.ToString(CultureInfo.InvariantCulture);
         case "MinOrderToVendor":
-          if (mtProps.MinOrderToVendor == 0) return "Null"; else return mtProps.MinOrderToVendor.ToString();
+          if (mtProps.MinOrderToVendor == 0) return "Null"; else return mtProps.MinOrderToVendor.ToString(CultureInfo.InvariantCulture);
         case "CustomerLeadTimeId":
           if (mtProps.CustomerLeadTimeId == 0) return "Null"; else return mtProps.CustomerLeadTimeId.ToString();
         case "VendorLeadTimeId":
@@ -1027,15 +1028,15 @@ namespace ReconInventoryCountAdminBO
         case "CostingMethod":
           return "\'" + mtProps.CostingMethod.ToString().Trim().Replace("\'", "\'\'") + "\'";
         case "TotalWeight":
-          return mtProps.TotalWeight.ToString();
+          return mtProps.TotalWeight.ToString(CultureInfo.InvariantCulture);
         case "WeightUnits":
           return "\'" + mtProps.WeightUnits.ToString().Trim().Replace("\'", "\'\'") + "\'";
         case "DimLength":
-          if (mtProps.DimLength == 0) return "Null"; else return mtProps.DimLength.ToString();
+          if (mtProps.DimLength == 0) return "Null"; else return mtProps.DimLength.ToString(CultureInfo.InvariantCulture);
         case "DimWidth":
-          if (mtProps.DimWidth == 0) return "Null"; else return mtProps.DimWidth.ToString();
+          if (mtProps.DimWidth == 0) return "Null"; else return mtProps.DimWidth.ToString(CultureInfo.InvariantCulture);
         case "DimHeight":
-          if (mtProps.DimHeight == 0) return "Null"; else return mtProps.DimHeight.ToString();
+          if (mtProps.DimHeight == 0) return "Null"; else return mtProps.DimHeight.ToString(CultureInfo.InvariantCulture);
         case "DimUnits":
           return "\'" + mtProps.DimUnits.ToString().Trim().Replace("\'", "\'\'") + "\'";
         case "ItemType":
@@ -1051,7 +1052,7 @@ namespace ReconInventoryCountAdminBO
         case "DeletedFlag":
           if (mtProps.DeletedFlag.ToString().Trim() == "") return "Null"; else return "\'" + mtProps.DeletedFlag.ToString().Trim().Replace("\'", "\'\'") + "\'";
         case "MaxRepairCost":
-          return mtProps.MaxRepairCost.ToString();
+          return mtProps.MaxRepairCost.ToString(CultureInfo.InvariantCulture);
         case "RepairEstRequired":
           return "\'" + mtProps.RepairEstRequired.ToString().Trim().Replace("\'", "\'\'") + "\'";
         case "SubRepair":
@@ -1061,11 +1062,11 @@ namespace ReconInventoryCountAdminBO
         case "Featured":
           return "\'" + mtProps.Featured.ToString().Trim().Replace("\'", "\'\'") + "\'";
         case "FeatureFrom":
-          if (mtProps.FeatureFrom == DateTime.Parse("1900/01/01")) return "Null"; else return "\'" + mtProps.FeatureFrom.ToString(sDateFormat) + "\'";
+          if (mtProps.FeatureFrom == DateTime.Parse("1900/01/01")) return "Null"; else return "\'" + mtProps.FeatureFrom.ToString(sDateFormat, CultureInfo.InvariantCulture) + "\'";
         case "FeatureTo":
-          if (mtProps.FeatureTo == DateTime.Parse("1900/01/01")) return "Null"; else return "\'" + mtProps.FeatureTo.ToString(sDateFormat) + "\'";
+          if (mtProps.FeatureTo == DateTime.Parse("1900/01/01")) return "Null"; else return "\'" + mtProps.FeatureTo.ToString(sDateFormat, CultureInfo.InvariantCulture) + "\'";
         case "AvgRating":
-          return mtProps.AvgRating.ToString();
+          return mtProps.AvgRating.ToString(CultureInfo.InvariantCulture);
         case "AlwaysInStock":
           return "\'" + mtProps.AlwaysInStock.ToString().Trim().Replace("\'", "\'\'") + "\'";
         case "IsCalibrated":
@@ -1295,7 +1296,7 @@ namespace ReconInventoryCountAdminBO
         BOGlobals.conn = new SqlConnection("server=" + BOGlobals.gsServer + ";database=" + BOGlobals.gsDatabase + ";user=" + BOGlobals.gsUser + ";password=" + BOGlobals.gsPassword);
         BOGlobals.conn.Open();
       }
-      sCommand = string.Format("exec zsp_ProductCommit {0}, {1}, {2}, '', {3}", mtProps.ProductId.ToString(), InsertValues(), miAuditLevel, BOGlobals.glUID.ToString());
+      sCommand = string.Format("exec zsp_ProductCommit {0}, {1}, {2}, '', {3}", mtProps.ProductId.ToString(), InsertValues(), miAuditLevel, mlUID.ToString());
 
 
 
@@ -1333,7 +1334,7 @@ namespace ReconInventoryCountAdminBO
         BOGlobals.conn = new SqlConnection("server=" + BOGlobals.gsServer + ";database=" + BOGlobals.gsDatabase + ";user=" + BOGlobals.gsUser + ";password=" + BOGlobals.gsPassword);
         BOGlobals.conn.Open();
       }
-      sCommand = string.Format("exec zsp_ProductDelete {0}, {1}, {2}, {3}, '', {4}", mtProps.ProductId.ToString(), InsertValues(), miAuditLevel, BOGlobals.glUID.ToString(), sHardDelete);
+      sCommand = string.Format("exec zsp_ProductDelete {0}, {1}, {2}, {3}, '', {4}", mtProps.ProductId.ToString(), InsertValues(), miAuditLevel, mlUID.ToString(), sHardDelete);
 
       SqlCommand cmd;
       if (BOGlobals.gbInTransaction == false)
@@ -1359,7 +1360,7 @@ namespace ReconInventoryCountAdminBO
         BOGlobals.conn = new SqlConnection("server=" + BOGlobals.gsServer + ";database=" + BOGlobals.gsDatabase + ";user=" + BOGlobals.gsUser + ";password=" + BOGlobals.gsPassword);
         BOGlobals.conn.Open();
       }
-      sCommand = string.Format("exec zsp_ProductDelete {0}, {1}, {2}, {3}, '{4}', {5}", mtProps.ProductId.ToString(), InsertValues(), miAuditLevel, BOGlobals.glUID.ToString(), sCriteria.Replace("\'", "\'\'"), sHardDelete);
+      sCommand = string.Format("exec zsp_ProductDelete {0}, {1}, {2}, {3}, '{4}', {5}", mtProps.ProductId.ToString(), InsertValues(), miAuditLevel, mlUID.ToString(), sCriteria.Replace("\'", "\'\'"), sHardDelete);
 
 
 
@@ -1543,9 +1544,9 @@ namespace ReconInventoryCountAdminBO
         BOGlobals.conn.Open();
       }
       if (BOGlobals.gbInTransaction == false)
-        da = new SqlDataAdapter("SELECT "  + LoadFields() + " FROM zzProduct Product WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' ORDER BY zzTs", BOGlobals.conn);
+        da = new SqlDataAdapter("SELECT "  + LoadFields() + " FROM zzProduct Product WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' ORDER BY zzTs", BOGlobals.conn);
       else
-        da = new SqlDataAdapter(new SqlCommand("SELECT " + LoadFields() + " FROM zzProduct Product WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' ORDER BY zzTs", BOGlobals.conn, BOGlobals.trans));
+        da = new SqlDataAdapter(new SqlCommand("SELECT " + LoadFields() + " FROM zzProduct Product WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' ORDER BY zzTs", BOGlobals.conn, BOGlobals.trans));
       ds = new DataSet();
       da.Fill(ds, "Product");
 
@@ -1571,16 +1572,16 @@ namespace ReconInventoryCountAdminBO
     }
     private void LoadInsertsUpdatesBase(DateTime dFrom, DateTime dTo)
     {
-      LoadBase("ProductId IN (SELECT ProductId FROM zzProduct WHERE zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzAction IN ('I','U'))");
+      LoadBase("ProductId IN (SELECT ProductId FROM zzProduct WHERE zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzAction IN ('I','U'))");
     }
 
     public string GetDeleteCommand()
     {
-      return string.Format("EXEC zsp_ProductDelete {0}, {1}, {2}, {3},'',0", mtProps.ProductId, InsertValues(), miAuditLevel, BOGlobals.glUID);
+      return string.Format("EXEC zsp_ProductDelete {0}, {1}, {2}, {3},'',0", mtProps.ProductId, InsertValues(), miAuditLevel, mlUID);
     }
     public string GetCommitCommand()
     {
-      return string.Format("EXEC zsp_ProductCommit {0}, {1}, {2}, '', {3}", mtProps.ProductId, InsertValues(), miAuditLevel, BOGlobals.glUID);
+      return string.Format("EXEC zsp_ProductCommit {0}, {1}, {2}, '', {3}", mtProps.ProductId, InsertValues(), miAuditLevel, mlUID);
     }
     public int ListCount() { return iRowCount; }
     public void SetUserID( int lUID, bool bGlobal = false)
@@ -1600,7 +1601,7 @@ namespace ReconInventoryCountAdminBO
     {
       string sData;
 
-      sData = mtProps.ProductId.ToString() +"{tab}" + InsertValues().Replace(", ", "{tab}");
+      sData = mtProps.ProductId.ToString() +"{tab}" + BOGlobals.TabValues(InsertValues());
       sData = sData.Replace("\r\n", "<LF>").Replace("\t", "").Replace("\'", "").Replace("{tab}", "\t");
       return sData;
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Data.SqlClient;
+using System.Globalization;
 
 namespace ReconInventoryCountAdminBO
 {
@@ -195,13 +196,13 @@ namespace ReconInventoryCountAdminBO
                     }
 
                 case "Qty":
-                    return mtProps.Qty.ToString();
+                    return mtProps.Qty.ToString(CultureInfo.InvariantCulture);
 
                 case "UnitCost":
-                    return mtProps.UnitCost.ToString();
+                    return mtProps.UnitCost.ToString(CultureInfo.InvariantCulture);
 
                 case "ExtendedCost":
-                    return mtProps.ExtendedCost.ToString();
+                    return mtProps.ExtendedCost.ToString(CultureInfo.InvariantCulture);
 
                 case "Status":
                     if (mtProps.Status.ToString().Trim() == "")
@@ -230,7 +231,7 @@ namespace ReconInventoryCountAdminBO
                     }
                     else
                     {
-                        return ("'" + mtProps.CureDate.ToString(sDateFormat) + "'");
+                        return ("'" + mtProps.CureDate.ToString(sDateFormat, CultureInfo.InvariantCulture) + "'");
                     }
 
                 case "ProductInstanceId":
@@ -284,16 +285,16 @@ namespace ReconInventoryCountAdminBO
                     }
 
                 case "ExchRate":
-                    return mtProps.ExchRate.ToString();
+                    return mtProps.ExchRate.ToString(CultureInfo.InvariantCulture);
 
                 case "ExAmount":
-                    return mtProps.ExAmount.ToString();
+                    return mtProps.ExAmount.ToString(CultureInfo.InvariantCulture);
 
                 case "IsConsignment":
                     return ("'" + mtProps.IsConsignment.ToString().Trim().Replace("'", "''") + "'");
 
                 case "PhysicalCount":
-                    return mtProps.PhysicalCount.ToString();
+                    return mtProps.PhysicalCount.ToString(CultureInfo.InvariantCulture);
 
                 case "StockReserved":
                     return ("'" + mtProps.StockReserved.ToString().Trim().Replace("'", "''") + "'");
@@ -385,7 +386,7 @@ namespace ReconInventoryCountAdminBO
 
             // Do the commit
             string sCommand = string.Format("exec zsp_ProductActDetailCommit {0}, {1}, {2}, '', {3}"
-                , mtProps.ProductActDetailId.ToString(), InsertValues(), miAuditLevel, BOGlobals.glUID.ToString());
+                , mtProps.ProductActDetailId.ToString(), InsertValues(), miAuditLevel, mlUID.ToString());
 
             SqlCommand myCommand;
             if (BOGlobals.gbInTransaction == false)

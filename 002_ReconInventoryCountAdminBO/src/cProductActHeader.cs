@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 
 namespace ReconInventoryCountAdminBO
 {
@@ -511,7 +512,7 @@ namespace ReconInventoryCountAdminBO
 
         public void MovePrevious()
         {
-            if (iRowPointer != 0)
+            if (iRowPointer > 0)
             {
                 if (iRowPointer <= iRowCount)
                 {
@@ -601,7 +602,7 @@ namespace ReconInventoryCountAdminBO
                     return mtProps.ProductActHeaderId.ToString();
 
                 case "ActivityDate":
-                    return ("'" + mtProps.ActivityDate.ToString(sDateFormat) + "'");
+                    return ("'" + mtProps.ActivityDate.ToString(sDateFormat, CultureInfo.InvariantCulture) + "'");
 
                 case "EmployeeId":
                     if (mtProps.EmployeeId == 0)
@@ -666,7 +667,7 @@ namespace ReconInventoryCountAdminBO
                     }
                     else
                     {
-                        return ("'" + mtProps.CreationTs.ToString(sDateFormat) + "'");
+                        return ("'" + mtProps.CreationTs.ToString(sDateFormat, CultureInfo.InvariantCulture) + "'");
                     }
 
                 case "ApprovalStatus":
@@ -696,7 +697,7 @@ namespace ReconInventoryCountAdminBO
                     }
                     else
                     {
-                        return ("'" + mtProps.ApprovalTs.ToString(sDateFormat) + "'");
+                        return ("'" + mtProps.ApprovalTs.ToString(sDateFormat, CultureInfo.InvariantCulture) + "'");
                     }
 
                 case "PostedTs":
@@ -706,7 +707,7 @@ namespace ReconInventoryCountAdminBO
                     }
                     else
                     {
-                        return ("'" + mtProps.PostedTs.ToString(sDateFormat) + "'");
+                        return ("'" + mtProps.PostedTs.ToString(sDateFormat, CultureInfo.InvariantCulture) + "'");
                     }
 
                 case "PostedById":
@@ -838,7 +839,7 @@ namespace ReconInventoryCountAdminBO
 
             // Do the commit
             string sCommand = string.Format("exec zsp_ProductActHeaderCommit {0}, {1}, {2}, '', {3}"
-                , mtProps.ProductActHeaderId.ToString(), InsertValues(), miAuditLevel, BOGlobals.glUID.ToString());
+                , mtProps.ProductActHeaderId.ToString(), InsertValues(), miAuditLevel, mlUID.ToString());
 
             SqlCommand myCommand;
             if (BOGlobals.gbInTransaction == false)
@@ -890,7 +891,7 @@ namespace ReconInventoryCountAdminBO
 
             // Do the delete
             sCommand = string.Format("exec zsp_ProductActHeaderDelete {0}, {1}, {2}, {3}, '', {4}"
-                , mtProps.ProductActHeaderId.ToString(), InsertValues(), miAuditLevel, BOGlobals.glUID.ToString(), sHardDelete);
+                , mtProps.ProductActHeaderId.ToString(), InsertValues(), miAuditLevel, mlUID.ToString(), sHardDelete);
 
             SqlCommand myCommand;
             if (BOGlobals.gbInTransaction == false)
@@ -931,7 +932,7 @@ namespace ReconInventoryCountAdminBO
 
             // Do the delete
             sCommand = string.Format("exec zsp_ProductActHeaderDelete {0}, {1}, {2}, {3}, '{4}', {5}"
-                    , mtProps.ProductActHeaderId.ToString(), InsertValues(), miAuditLevel, BOGlobals.glUID.ToString(), sCriteria.Replace("'", "''"), sHardDelete);
+                    , mtProps.ProductActHeaderId.ToString(), InsertValues(), miAuditLevel, mlUID.ToString(), sCriteria.Replace("'", "''"), sHardDelete);
 
             SqlCommand myCommand;
             if (BOGlobals.gbInTransaction == false)
@@ -1093,14 +1094,14 @@ namespace ReconInventoryCountAdminBO
                 sda = new SqlDataAdapter(new SqlCommand(
                             "SELECT "
                             + LoadFields()
-                            + " FROM zzProductActHeader ProductActHeader WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' ORDER BY zzTs", BOGlobals.conn));
+                            + " FROM zzProductActHeader ProductActHeader WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' ORDER BY zzTs", BOGlobals.conn));
             }
             else
             {
                 sda = new SqlDataAdapter(new SqlCommand(
                             "SELECT "
                             + LoadFields()
-                            + " FROM zzProductActHeader ProductActHeader WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' ORDER BY zzTs", BOGlobals.conn, BOGlobals.trans));
+                            + " FROM zzProductActHeader ProductActHeader WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' ORDER BY zzTs", BOGlobals.conn, BOGlobals.trans));
             }
 
             ds = new DataSet();
@@ -1133,7 +1134,7 @@ namespace ReconInventoryCountAdminBO
 
         void LoadInsertsUpdatesBase(DateTime dFrom, DateTime dTo)
         {
-            LoadBase("ProductActHeaderId IN (SELECT ProductActHeaderId FROM zzProductActHeader WHERE zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzAction IN ('I','U'))");
+            LoadBase("ProductActHeaderId IN (SELECT ProductActHeaderId FROM zzProductActHeader WHERE zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzAction IN ('I','U'))");
         }
 
         public string GetDeleteCommand()
@@ -1142,7 +1143,7 @@ namespace ReconInventoryCountAdminBO
             ,mtProps.ProductActHeaderId
             ,InsertValues()
             ,miAuditLevel
-            ,BOGlobals.glUID);
+            ,mlUID);
         }
 
         public string GetCommitCommand()
@@ -1151,7 +1152,7 @@ namespace ReconInventoryCountAdminBO
             ,mtProps.ProductActHeaderId
             ,InsertValues()
             ,miAuditLevel
-            ,BOGlobals.glUID);
+            ,mlUID);
         }
 
         public int ListCount()
@@ -1191,7 +1192,7 @@ namespace ReconInventoryCountAdminBO
 
         public string ColumnList()
         {
-            return (mtProps.ProductActHeaderId.ToString() + "{tab}" + InsertValues().Replace(", ", "{tab}")).Replace("\r\n", "<LF>").Replace("\t", "").Replace("'", "").Replace("{tab}", "\t");
+            return (mtProps.ProductActHeaderId.ToString() + "{tab}" + BOGlobals.TabValues(InsertValues())).Replace("\r\n", "<LF>").Replace("\t", "").Replace("'", "").Replace("{tab}", "\t");
         }
 
         public void UiToObj(string asName, string asValue, bool bMassUpdateMode = false)

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 
 namespace ReconInventoryCountAdminBO
 {
@@ -326,7 +327,7 @@ namespace ReconInventoryCountAdminBO
 
         public void MovePrevious()
         {
-            if (iRowPointer == 0)
+            if (iRowPointer <= 0)
             {
                 iRowPointer = -1;
             }
@@ -409,12 +410,12 @@ namespace ReconInventoryCountAdminBO
             {
                 case "ProductComponentId": return (mtProps.ProductComponentId.ToString());
                 case "ProductId": return (mtProps.ProductId.ToString());
-                case "Qty": return (mtProps.Qty.ToString());
+                case "Qty": return (mtProps.Qty.ToString(CultureInfo.InvariantCulture));
                 case "ComponentId": return (mtProps.ComponentId.ToString());
                 case "FixedCost": return ('\'' + mtProps.FixedCost.ToString().Trim().Replace("'", "''") + '\'');
-                case "UnitCost": return (mtProps.UnitCost.ToString());
+                case "UnitCost": return (mtProps.UnitCost.ToString(CultureInfo.InvariantCulture));
                 case "CurrencyId": if (mtProps.CurrencyId == 0) { return ("Null"); } else { return (mtProps.CurrencyId.ToString()); }
-                case "SubCost": return (mtProps.SubCost.ToString());
+                case "SubCost": return (mtProps.SubCost.ToString(CultureInfo.InvariantCulture));
                 case "PMScheduleId": if (mtProps.PMScheduleId == 0) { return ("Null"); } else { return (mtProps.PMScheduleId.ToString()); }
                 default: return ("");
             }
@@ -484,7 +485,7 @@ namespace ReconInventoryCountAdminBO
             String lsCommand = "";
 
             lsCommand = String.Format("exec zsp_ProductComponentCommit {0}, {1}, {2}, '', {3}", 
-                    mtProps.ProductComponentId.ToString(), InsertValues(), miAuditLevel, BOGlobals.glUID.ToString());
+                    mtProps.ProductComponentId.ToString(), InsertValues(), miAuditLevel, mlUID.ToString());
 
             SqlCommand lsSqlCommand;
 
@@ -530,7 +531,7 @@ namespace ReconInventoryCountAdminBO
 			}
 
             lsCommand = String.Format("exec zsp_ProductComponentDelete {0}, {1}, {2}, {3}, '', {4}", 
-                    mtProps.ProductComponentId.ToString(), InsertValues(), miAuditLevel, BOGlobals.glUID.ToString(), lsHardDelete);
+                    mtProps.ProductComponentId.ToString(), InsertValues(), miAuditLevel, mlUID.ToString(), lsHardDelete);
 
 			SqlCommand lsSqlCommand;
 			if(!BOGlobals.gbInTransaction)
@@ -564,7 +565,7 @@ namespace ReconInventoryCountAdminBO
 			}
 
             lsCommand = String.Format("exec zsp_ProductComponentDelete {0}, {1}, {2}, {3}, '{4}', {5}",
-				mtProps.ProductComponentId.ToString(), InsertValues(), miAuditLevel, BOGlobals.glUID.ToString(), sCriteria.Replace("'", "''"), lsHardDelete);
+				mtProps.ProductComponentId.ToString(), InsertValues(), miAuditLevel, mlUID.ToString(), sCriteria.Replace("'", "''"), lsHardDelete);
 
 			SqlCommand lsSqlCommand;
 			if(!BOGlobals.gbInTransaction)
@@ -708,11 +709,11 @@ namespace ReconInventoryCountAdminBO
 
             if (!BOGlobals.gbInTransaction)
             {
-                mySqlCommand = new SqlCommand("SELECT " + LoadFields() + " FROM zzProductComponent ProductComponent WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' ORDER BY zzTs", BOGlobals.conn);
+                mySqlCommand = new SqlCommand("SELECT " + LoadFields() + " FROM zzProductComponent ProductComponent WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' ORDER BY zzTs", BOGlobals.conn);
             }
             else
             {
-                mySqlCommand = new SqlCommand("SELECT " + LoadFields() + " FROM zzProductComponent ProductComponent WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' ORDER BY zzTs", BOGlobals.conn, BOGlobals.trans);
+                mySqlCommand = new SqlCommand("SELECT " + LoadFields() + " FROM zzProductComponent ProductComponent WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' ORDER BY zzTs", BOGlobals.conn, BOGlobals.trans);
             }
 
             SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter(mySqlCommand);
@@ -745,14 +746,14 @@ namespace ReconInventoryCountAdminBO
 
 		private void LoadInsertsUpdatesBase(DateTime dFrom, DateTime dTo)
 		{
-            LoadBase("ProductComponentId IN (SELECT ProductComponentId FROM zzProductComponent WHERE zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + "' AND zzAction IN ('I','U'))", 0);
+            LoadBase("ProductComponentId IN (SELECT ProductComponentId FROM zzProductComponent WHERE zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzAction IN ('I','U'))", 0);
         }
 
 		public string GetDeleteCommand()
 		{
 			string lsCommandText;
 
-            lsCommandText = string.Format("EXEC zsp_ProductComponentDelete {0}, {1}, {2}, {3},'',0", mtProps.ProductComponentId, InsertValues(), miAuditLevel, BOGlobals.glUID);
+            lsCommandText = string.Format("EXEC zsp_ProductComponentDelete {0}, {1}, {2}, {3},'',0", mtProps.ProductComponentId, InsertValues(), miAuditLevel, mlUID);
 
 			return (lsCommandText);
 		}
@@ -761,7 +762,7 @@ namespace ReconInventoryCountAdminBO
 		{
 			string lsCommandText;
 
-            lsCommandText = string.Format("EXEC zsp_ProductComponentCommit {0}, {1}, {2}, '', {3}", mtProps.ProductComponentId, InsertValues(), miAuditLevel, BOGlobals.glUID);
+            lsCommandText = string.Format("EXEC zsp_ProductComponentCommit {0}, {1}, {2}, '', {3}", mtProps.ProductComponentId, InsertValues(), miAuditLevel, mlUID);
 
 			return (lsCommandText);
 		}
@@ -799,7 +800,7 @@ namespace ReconInventoryCountAdminBO
 
 			string sRet;
 
-			sRet = mtProps.ProductComponentId.ToString() + "{tab}" + InsertValues().Replace(", ", "{tab}");
+			sRet = mtProps.ProductComponentId.ToString() + "{tab}" + BOGlobals.TabValues(InsertValues());
 
             sRet = sRet.Replace("\r\n", "<LF>").Replace("\t", "").Replace("\'", "");
 

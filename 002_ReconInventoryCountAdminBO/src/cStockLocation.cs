@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 
 namespace ReconInventoryCountAdminBO
 {
@@ -489,7 +490,7 @@ namespace ReconInventoryCountAdminBO
 				mtProps.StockLocationId.ToString(),
 				InsertValues(),
 				miAuditLevel,
-				BOGlobals.glUID.ToString());
+				mlUID.ToString());
 
 			if (BOGlobals.gbInTransaction == false)
 			{
@@ -536,7 +537,7 @@ namespace ReconInventoryCountAdminBO
 				mtProps.StockLocationId.ToString(),
 				InsertValues(),
 				miAuditLevel,
-				BOGlobals.glUID.ToString(),
+				mlUID.ToString(),
 				sHard);
 
 			if (BOGlobals.gbInTransaction == false)
@@ -573,7 +574,7 @@ namespace ReconInventoryCountAdminBO
 				mtProps.StockLocationId.ToString(),
 				InsertValues(),
 				miAuditLevel,
-				BOGlobals.glUID.ToString(),
+				mlUID.ToString(),
 				sCriteria.Replace("'", "''"),
 				sHard);
 
@@ -710,9 +711,9 @@ namespace ReconInventoryCountAdminBO
 				da = new SqlDataAdapter(new SqlCommand("SELECT " + LoadFields() +
 										" FROM zzStockLocation StockLocation" +
 										" WHERE zzAction = 'D' AND zzTs > '" + 
-										dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + 
+										dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + 
 										"' AND zzTs < '" +
-										dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + 
+										dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + 
 										"' ORDER BY zzTs", BOGlobals.conn));
 			}
 			else
@@ -720,9 +721,9 @@ namespace ReconInventoryCountAdminBO
 				da = new SqlDataAdapter(new SqlCommand("SELECT " + LoadFields() +
 										" FROM zzStockLocation StockLocation" +
 										" WHERE zzAction = 'D' AND zzTs > '" + 
-										dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + 
+										dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + 
 										"' AND zzTs < '" +
-										dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + 
+										dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + 
 										"' ORDER BY zzTs", BOGlobals.conn, BOGlobals.trans));
 			}
 	
@@ -756,22 +757,22 @@ namespace ReconInventoryCountAdminBO
 		{
 			LoadBase(
 				"StockLocationId IN (SELECT StockLocationId FROM zzStockLocation WHERE zzTs > '" + 
-				dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff") + 
+				dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + 
 				"' AND zzTs < '" +
-				dTo.ToString("yyyy/MM/dd HH:mm:ss.fff") + 
+				dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + 
 				"' AND zzAction IN ('I','U'))");
 		}
 
 		public string GetDeleteCommand()
 		{
 			return string.Format("EXEC zsp_StockLocationDelete '{0}', {1}, {2}, {3},'',0",
-				mtProps.StockLocationId, InsertValues(), miAuditLevel, BOGlobals.glUID);
+				mtProps.StockLocationId, InsertValues(), miAuditLevel, mlUID);
 		}
 
 		public string GetCommitCommand()
 		{
 			return string.Format("EXEC zsp_StockLocationCommit '{0}', {1}, {2}, '', {3}",
-				mtProps.StockLocationId, InsertValues(), miAuditLevel, BOGlobals.glUID);
+				mtProps.StockLocationId, InsertValues(), miAuditLevel, mlUID);
 		}
 
         public int ListCount()
@@ -812,7 +813,7 @@ namespace ReconInventoryCountAdminBO
 
 		public string ColumnList()
 		{			
-			return (mtProps.StockLocationId.ToString() + "{tab}" + InsertValues().Replace(", ", "{tab}")).Replace("\r\n", "<LF>").Replace("\t", "").Replace("'", "").Replace("{tab}", "\t");
+			return (mtProps.StockLocationId.ToString() + "{tab}" + BOGlobals.TabValues(InsertValues())).Replace("\r\n", "<LF>").Replace("\t", "").Replace("'", "").Replace("{tab}", "\t");
 		}
 
 		public void UiToObj(string asName, string asValue, bool bMassUpdateMode = false)
