@@ -24,7 +24,7 @@ if [ "${1:-}" = test ]; then
     sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\).*/\2 passed, \1 failed/p' TestResults.log | tail -1
     grep -q "Passed!" TestResults.log && ! grep -q "Failed!" TestResults.log
 else
-    dotnet build 001_ReconInventoryCountAdmin/src/ReconInventoryCountAdmin.csproj -nologo -v q
-    exe=001_ReconInventoryCountAdmin/src/bin/Debug/net48/ReconInventoryCountAdmin.exe
+    dotnet build ReconInventoryCountAdmin/ReconInventoryCountAdmin.csproj -nologo -v q
+    exe=ReconInventoryCountAdmin/bin/Debug/net48/ReconInventoryCountAdmin.exe
     if [ -n "${DISPLAY:-}" ]; then mono "$exe"; else xvfb-run -a -s "-screen 0 1400x700x24" mono "$exe"; fi
 fi

@@ -1,5 +1,5 @@
 -- Stand-in for SQL Server: the ReconMaster tables that the business objects use, for PostgreSQL.
--- One table per struct of 002_ReconInventoryCountAdminBO/src/structs.cs, columns in struct order, and
+-- One table per struct of ReconInventoryCountAdminBO/structs.cs, columns in struct order, and
 -- zz<Table> beside each for the zsp_ procedures' audit rows (the table's columns, zzAction and zzTs).
 
 CREATE TABLE GLFiscalYear (
