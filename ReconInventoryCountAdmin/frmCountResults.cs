@@ -114,7 +114,7 @@ namespace ReconInventoryCountAdmin
                     }
                     else
                     {
-                        oInventoryCount.CountById = new Guid("00000000-0000-0000-0000-000000000000");
+                        oInventoryCount.CountById = Guid.Empty;
                     }
                     oInventoryCount.PhysicalCountName = oSheet[i, 6].Value.ToString().Trim();
                     oInventoryCount.PhysicalCountDate = oSheet[i, 7].Value.DateTimeValue;

@@ -143,14 +143,14 @@ namespace ReconInventoryCountAdminBO
 				}
 				else
 				{
-					mtProps.GuidKeyId = ds.Tables["GuidKey"].Rows[iRowPointer]["GuidKeyId"].ToString() == "" ? System.Guid.Parse("00000000-0000-0000-0000-000000000000") : (System.Guid) ds.Tables["GuidKey"].Rows[iRowPointer]["GuidKeyId"];
+					mtProps.GuidKeyId = ds.Tables["GuidKey"].Rows[iRowPointer]["GuidKeyId"].ToString() == "" ? System.Guid.Empty : (System.Guid) ds.Tables["GuidKey"].Rows[iRowPointer]["GuidKeyId"];
 					mtProps.ForTable = ds.Tables["GuidKey"].Rows[iRowPointer]["ForTable"].ToString();
 					mtProps.IntKeyId = ds.Tables["GuidKey"].Rows[iRowPointer]["IntKeyId"].ToString() == "" ? 0 : (int) ds.Tables["GuidKey"].Rows[iRowPointer]["IntKeyId"];
 				}
 			}
 			private void BlankBase()
 			{
-				mtProps.GuidKeyId = System.Guid.Parse("00000000-0000-0000-0000-000000000000");
+				mtProps.GuidKeyId = System.Guid.Empty;
 				mtProps.ForTable = "";
 				mtProps.IntKeyId = 0;
 			}
@@ -292,7 +292,7 @@ namespace ReconInventoryCountAdminBO
 			}
 			public bool bNew()
 			{
-				return mtProps.GuidKeyId == System.Guid.Parse("00000000-0000-0000-0000-000000000000");
+				return mtProps.GuidKeyId == System.Guid.Empty;
 			}
 			public string ValidationErrorText
 			{

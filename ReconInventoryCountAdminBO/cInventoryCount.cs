@@ -181,12 +181,12 @@ namespace ReconInventoryCountAdminBO
             Blank();
             return;
          }
-         mtProps.InventoryCountId = ds.Tables["InventoryCount"].Rows[iRowPointer]["InventoryCountId"].ToString() == "" ? Guid.Parse("00000000-0000-0000-0000-000000000000") : (Guid)ds.Tables["InventoryCount"].Rows[iRowPointer]["InventoryCountId"];
-         mtProps.ProductId = ds.Tables["InventoryCount"].Rows[iRowPointer]["ProductId"].ToString() == "" ? Guid.Parse("00000000-0000-0000-0000-000000000000") : (Guid)ds.Tables["InventoryCount"].Rows[iRowPointer]["ProductId"];
-         mtProps.UomId = ds.Tables["InventoryCount"].Rows[iRowPointer]["UomId"].ToString() == "" ? Guid.Parse("00000000-0000-0000-0000-000000000000") : (Guid)ds.Tables["InventoryCount"].Rows[iRowPointer]["UomId"];
-         mtProps.PhysicalCountId = ds.Tables["InventoryCount"].Rows[iRowPointer]["PhysicalCountId"].ToString() == "" ? Guid.Parse("00000000-0000-0000-0000-000000000000") : (Guid)ds.Tables["InventoryCount"].Rows[iRowPointer]["PhysicalCountId"];
-         mtProps.StockLocationId = ds.Tables["InventoryCount"].Rows[iRowPointer]["StockLocationId"].ToString() == "" ? Guid.Parse("00000000-0000-0000-0000-000000000000") : (Guid)ds.Tables["InventoryCount"].Rows[iRowPointer]["StockLocationId"];
-         mtProps.CountById = ds.Tables["InventoryCount"].Rows[iRowPointer]["CountById"].ToString() == "" ? Guid.Parse("00000000-0000-0000-0000-000000000000") : (Guid)ds.Tables["InventoryCount"].Rows[iRowPointer]["CountById"];
+         mtProps.InventoryCountId = ds.Tables["InventoryCount"].Rows[iRowPointer]["InventoryCountId"].ToString() == "" ? Guid.Empty : (Guid)ds.Tables["InventoryCount"].Rows[iRowPointer]["InventoryCountId"];
+         mtProps.ProductId = ds.Tables["InventoryCount"].Rows[iRowPointer]["ProductId"].ToString() == "" ? Guid.Empty : (Guid)ds.Tables["InventoryCount"].Rows[iRowPointer]["ProductId"];
+         mtProps.UomId = ds.Tables["InventoryCount"].Rows[iRowPointer]["UomId"].ToString() == "" ? Guid.Empty : (Guid)ds.Tables["InventoryCount"].Rows[iRowPointer]["UomId"];
+         mtProps.PhysicalCountId = ds.Tables["InventoryCount"].Rows[iRowPointer]["PhysicalCountId"].ToString() == "" ? Guid.Empty : (Guid)ds.Tables["InventoryCount"].Rows[iRowPointer]["PhysicalCountId"];
+         mtProps.StockLocationId = ds.Tables["InventoryCount"].Rows[iRowPointer]["StockLocationId"].ToString() == "" ? Guid.Empty : (Guid)ds.Tables["InventoryCount"].Rows[iRowPointer]["StockLocationId"];
+         mtProps.CountById = ds.Tables["InventoryCount"].Rows[iRowPointer]["CountById"].ToString() == "" ? Guid.Empty : (Guid)ds.Tables["InventoryCount"].Rows[iRowPointer]["CountById"];
          mtProps.PhysicalCountName = ds.Tables["InventoryCount"].Rows[iRowPointer]["PhysicalCountName"].ToString();
          mtProps.PhysicalCountDate = ds.Tables["InventoryCount"].Rows[iRowPointer]["PhysicalCountDate"].ToString() == "" ? Convert.ToDateTime("1900/01/01") : (DateTime)ds.Tables["InventoryCount"].Rows[iRowPointer]["PhysicalCountDate"];
          mtProps.StockLocation = ds.Tables["InventoryCount"].Rows[iRowPointer]["StockLocation"].ToString();
@@ -211,12 +211,12 @@ namespace ReconInventoryCountAdminBO
 
       void BlankBase()
       {
-         mtProps.InventoryCountId = Guid.Parse("00000000-0000-0000-0000-000000000000");
-         mtProps.ProductId = Guid.Parse("00000000-0000-0000-0000-000000000000");
-         mtProps.UomId = Guid.Parse("00000000-0000-0000-0000-000000000000");
-         mtProps.PhysicalCountId = Guid.Parse("00000000-0000-0000-0000-000000000000");
-         mtProps.StockLocationId = Guid.Parse("00000000-0000-0000-0000-000000000000");
-         mtProps.CountById = Guid.Parse("00000000-0000-0000-0000-000000000000");
+         mtProps.InventoryCountId = Guid.Empty;
+         mtProps.ProductId = Guid.Empty;
+         mtProps.UomId = Guid.Empty;
+         mtProps.PhysicalCountId = Guid.Empty;
+         mtProps.StockLocationId = Guid.Empty;
+         mtProps.CountById = Guid.Empty;
          mtProps.PhysicalCountName = "";
          mtProps.PhysicalCountDate = System.DateTime.Parse("1900/01/01");
          mtProps.StockLocation = "";
@@ -479,7 +479,7 @@ namespace ReconInventoryCountAdminBO
 
       public bool bNew()
       {
-         return mtProps.InventoryCountId == Guid.Parse("00000000-0000-0000-0000-000000000000");
+         return mtProps.InventoryCountId == Guid.Empty;
       }
 
       public string ValidationErrorText { get { return msValidationErrorText; } }

@@ -185,7 +185,7 @@ namespace ReconInventoryCountAdminBO
 				return;
 			}
 
-			mtProps.StockLocationId			= ds.Tables["StockLocation"].Rows[iRowPointer]["StockLocationId"].ToString()			== "" ? new Guid("00000000-0000-0000-0000-000000000000") : (Guid)ds.Tables["StockLocation"].Rows[iRowPointer]["StockLocationId"];
+			mtProps.StockLocationId			= ds.Tables["StockLocation"].Rows[iRowPointer]["StockLocationId"].ToString()			== "" ? Guid.Empty : (Guid)ds.Tables["StockLocation"].Rows[iRowPointer]["StockLocationId"];
 			mtProps.Name					= ds.Tables["StockLocation"].Rows[iRowPointer]["Name"].ToString();														 
 			mtProps.StockroomId				= ds.Tables["StockLocation"].Rows[iRowPointer]["StockroomId"].ToString()				== "" ? 0                                : (int)ds.Tables["StockLocation"].Rows[iRowPointer]["StockroomId"];
 			mtProps.StockroomBinId			= ds.Tables["StockLocation"].Rows[iRowPointer]["StockroomBinId"].ToString()				== "" ? 0                                : (int)ds.Tables["StockLocation"].Rows[iRowPointer]["StockroomBinId"];
@@ -195,7 +195,7 @@ namespace ReconInventoryCountAdminBO
 
 		private void BlankBase()
 		{
-			mtProps.StockLocationId			= new Guid("00000000-0000-0000-0000-000000000000");
+			mtProps.StockLocationId			= Guid.Empty;
 			mtProps.Name					= "";
 			mtProps.StockroomId				= 0;
 			mtProps.StockroomBinId			= 0;
@@ -395,7 +395,7 @@ namespace ReconInventoryCountAdminBO
 
 		public bool bNew()
 		{
-			return mtProps.StockLocationId == new Guid("00000000-0000-0000-0000-000000000000");
+			return mtProps.StockLocationId == Guid.Empty;
 		}
 
 		public string ValidationErrorText
