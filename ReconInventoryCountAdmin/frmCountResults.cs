@@ -54,9 +54,9 @@ namespace ReconInventoryCountAdmin
             // both. The match is exact and case-sensitive, so a stray space fails it.
             for (i = 0; i <= 21; i++)
             {
-                if (oSheet[0, i].Value.ToString() != Headers[i].ToString())
+                if (oSheet[0, i].Value.ToString() != Headers[i])
                 {
-                    MessageBox.Show(string.Format("Column {0} Header Needs To Be {1}.  Please Ensure This Is The Correct Spreadsheet.",i,Headers[i].ToString()), "Headers Not Correct", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(string.Format("Column {0} Header Needs To Be {1}.  Please Ensure This Is The Correct Spreadsheet.",i,Headers[i]), "Headers Not Correct", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return;
                 }
             }

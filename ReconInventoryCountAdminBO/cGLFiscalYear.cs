@@ -472,7 +472,7 @@ namespace ReconInventoryCountAdminBO
                 case "ToDate":
                     return "'" + mtProps.ToDate.ToString(SQL_TS_FORMAT, CultureInfo.InvariantCulture) + "'";
                 case "IsCurrent":
-                    return "'" + mtProps.IsCurrent.ToString().Trim().Replace("'", "''") + "'";
+                    return "'" + mtProps.IsCurrent.Trim().Replace("'", "''") + "'";
                 case "WIPHoursBalFwd":
                     return mtProps.WIPHoursBalFwd.ToString(CultureInfo.InvariantCulture);
                 default:

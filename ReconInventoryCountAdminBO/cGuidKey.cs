@@ -317,7 +317,7 @@ namespace ReconInventoryCountAdminBO
 					case "GuidKeyId":
 						return "'" + mtProps.GuidKeyId.ToString() + "'";
 					case "ForTable":
-						return "'" + mtProps.ForTable.ToString().Trim().Replace("'", "''") + "'";
+						return "'" + mtProps.ForTable.Trim().Replace("'", "''") + "'";
 					case "IntKeyId":
 						return mtProps.IntKeyId.ToString();
 					default:

@@ -496,26 +496,26 @@ namespace ReconInventoryCountAdminBO
             case "PhysicalCountId": return "'" + mtProps.PhysicalCountId.ToString() + "'";
             case "StockLocationId": return "'" + mtProps.StockLocationId.ToString() + "'";
             case "CountById": return "'" + mtProps.CountById.ToString() + "'";
-            case "PhysicalCountName": return "'" + mtProps.PhysicalCountName.ToString().Trim().Replace("'", "''") + "'";
+            case "PhysicalCountName": return "'" + mtProps.PhysicalCountName.Trim().Replace("'", "''") + "'";
             case "PhysicalCountDate": return "'" + mtProps.PhysicalCountDate.ToString(DATE_OUT_FORMAT, CultureInfo.InvariantCulture) + "'";
-            case "StockLocation": return "'" + mtProps.StockLocation.ToString().Trim().Replace("'", "''") + "'";
-            case "PartNumber": return "'" + mtProps.PartNumber.ToString().Trim().Replace("'", "''") + "'";
-            case "PartDescription": return "'" + mtProps.PartDescription.ToString().Trim().Replace("'", "''") + "'";
-            case "UnitOfMeasure": return "'" + mtProps.UnitOfMeasure.ToString().Trim().Replace("'", "''") + "'";
-            case "StockStatus": return "'" + mtProps.StockStatus.ToString().Trim().Replace("'", "''") + "'";
+            case "StockLocation": return "'" + mtProps.StockLocation.Trim().Replace("'", "''") + "'";
+            case "PartNumber": return "'" + mtProps.PartNumber.Trim().Replace("'", "''") + "'";
+            case "PartDescription": return "'" + mtProps.PartDescription.Trim().Replace("'", "''") + "'";
+            case "UnitOfMeasure": return "'" + mtProps.UnitOfMeasure.Trim().Replace("'", "''") + "'";
+            case "StockStatus": return "'" + mtProps.StockStatus.Trim().Replace("'", "''") + "'";
             case "StockQty": return mtProps.StockQty.ToString(CultureInfo.InvariantCulture);
             case "StockValue": return mtProps.StockValue.ToString(CultureInfo.InvariantCulture);
             case "CountQty": return mtProps.CountQty.ToString(CultureInfo.InvariantCulture);
-            case "ZeroEntered": return "'" + mtProps.ZeroEntered.ToString().Trim().Replace("'", "''") + "'";
-            case "CountedBy": if(mtProps.CountedBy.ToString().Trim() == "") { return "Null"; } return "'" + mtProps.CountedBy.ToString().Trim().Replace("'", "''") + "'";
+            case "ZeroEntered": return "'" + mtProps.ZeroEntered.Trim().Replace("'", "''") + "'";
+            case "CountedBy": if(mtProps.CountedBy.Trim() == "") { return "Null"; } return "'" + mtProps.CountedBy.Trim().Replace("'", "''") + "'";
             case "CountTs": if(mtProps.CountTs == Convert.ToDateTime("1900/01/01")) { return "Null"; } return "'" + mtProps.CountTs.ToString(DATE_OUT_FORMAT, CultureInfo.InvariantCulture) + "'";
-            case "AddIn": return "'" + mtProps.AddIn.ToString().Trim().Replace("'", "''") + "'";
+            case "AddIn": return "'" + mtProps.AddIn.Trim().Replace("'", "''") + "'";
             case "VarQty": return mtProps.VarQty.ToString(CultureInfo.InvariantCulture);
             case "VarValue": return mtProps.VarValue.ToString(CultureInfo.InvariantCulture);
-            case "MarkAsCounted": return "'" + mtProps.MarkAsCounted.ToString().Trim().Replace("'", "''") + "'";
+            case "MarkAsCounted": return "'" + mtProps.MarkAsCounted.Trim().Replace("'", "''") + "'";
             case "ProductActHeaderId": if(mtProps.ProductActHeaderId == 0) { return "Null"; } return mtProps.ProductActHeaderId.ToString();
             case "ProductActDetailId": if(mtProps.ProductActDetailId == 0) { return "Null"; } return mtProps.ProductActDetailId.ToString();
-            case "Adjusted": return "'" + mtProps.Adjusted.ToString().Trim().Replace("'", "''") + "'";
+            case "Adjusted": return "'" + mtProps.Adjusted.Trim().Replace("'", "''") + "'";
             default: return "";
          }
       }

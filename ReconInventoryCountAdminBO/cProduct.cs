@@ -960,11 +960,11 @@ namespace ReconInventoryCountAdminBO
         case "ProductId":
           return mtProps.ProductId.ToString();
         case "ProductCode":
-          return "\'" + mtProps.ProductCode.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.ProductCode.Trim().Replace("\'", "\'\'") + "\'";
         case "NSN":
-          if (mtProps.NSN.ToString().Trim() == "") return "Null"; else return "\'" + mtProps.NSN.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          if (mtProps.NSN.Trim() == "") return "Null"; else return "\'" + mtProps.NSN.Trim().Replace("\'", "\'\'") + "\'";
         case "Description":
-          if (mtProps.Description.ToString().Trim() == "") return "Null"; else return "\'" + mtProps.Description.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          if (mtProps.Description.Trim() == "") return "Null"; else return "\'" + mtProps.Description.Trim().Replace("\'", "\'\'") + "\'";
         case "ProductCategoryId":
           if (mtProps.ProductCategoryId == 0) return "Null"; else return mtProps.ProductCategoryId.ToString();
         case "LowOrderPoint":
@@ -972,49 +972,49 @@ namespace ReconInventoryCountAdminBO
         case "HighOrderPoint":
           return mtProps.HighOrderPoint.ToString(CultureInfo.InvariantCulture);
         case "ChargePST":
-          return "\'" + mtProps.ChargePST.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.ChargePST.Trim().Replace("\'", "\'\'") + "\'";
         case "ChargeGST":
-          return "\'" + mtProps.ChargeGST.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.ChargeGST.Trim().Replace("\'", "\'\'") + "\'";
         case "UomId":
           return mtProps.UomId.ToString();
         case "HasSerialNo":
-          return "\'" + mtProps.HasSerialNo.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.HasSerialNo.Trim().Replace("\'", "\'\'") + "\'";
         case "ReceiveSerial":
-          return "\'" + mtProps.ReceiveSerial.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.ReceiveSerial.Trim().Replace("\'", "\'\'") + "\'";
         case "ShipSerial":
-          return "\'" + mtProps.ShipSerial.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.ShipSerial.Trim().Replace("\'", "\'\'") + "\'";
         case "AllowFractional":
-          return "\'" + mtProps.AllowFractional.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.AllowFractional.Trim().Replace("\'", "\'\'") + "\'";
         case "Discontinued":
-          return "\'" + mtProps.Discontinued.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.Discontinued.Trim().Replace("\'", "\'\'") + "\'";
         case "IsAssembled":
-          return "\'" + mtProps.IsAssembled.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.IsAssembled.Trim().Replace("\'", "\'\'") + "\'";
         case "IsStocked":
-          return "\'" + mtProps.IsStocked.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.IsStocked.Trim().Replace("\'", "\'\'") + "\'";
         case "IsConsignment":
-          return "\'" + mtProps.IsConsignment.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.IsConsignment.Trim().Replace("\'", "\'\'") + "\'";
         case "Contamination":
-          return "\'" + mtProps.Contamination.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.Contamination.Trim().Replace("\'", "\'\'") + "\'";
         case "CureDate":
-          return "\'" + mtProps.CureDate.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.CureDate.Trim().Replace("\'", "\'\'") + "\'";
         case "LotNumber":
-          return "\'" + mtProps.LotNumber.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.LotNumber.Trim().Replace("\'", "\'\'") + "\'";
         case "QAIncoming":
-          return "\'" + mtProps.QAIncoming.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.QAIncoming.Trim().Replace("\'", "\'\'") + "\'";
         case "Exchange":
-          return "\'" + mtProps.Exchange.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.Exchange.Trim().Replace("\'", "\'\'") + "\'";
         case "Repair":
-          return "\'" + mtProps.Repair.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.Repair.Trim().Replace("\'", "\'\'") + "\'";
         case "TariffCode":
-          if (mtProps.TariffCode.ToString().Trim() == "") return "Null"; else return "\'" + mtProps.TariffCode.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          if (mtProps.TariffCode.Trim() == "") return "Null"; else return "\'" + mtProps.TariffCode.Trim().Replace("\'", "\'\'") + "\'";
         case "CountryOfOriginId":
           if (mtProps.CountryOfOriginId == 0) return "Null"; else return mtProps.CountryOfOriginId.ToString();
         case "ProductDistributionId":
           return mtProps.ProductDistributionId.ToString();
         case "VendorOrderMessage":
-          if (mtProps.VendorOrderMessage.ToString().Trim() == "") return "Null"; else return "\'" + mtProps.VendorOrderMessage.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          if (mtProps.VendorOrderMessage.Trim() == "") return "Null"; else return "\'" + mtProps.VendorOrderMessage.Trim().Replace("\'", "\'\'") + "\'";
         case "CustomerOrderMessage":
-          if (mtProps.CustomerOrderMessage.ToString().Trim() == "") return "Null"; else return "\'" + mtProps.CustomerOrderMessage.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          if (mtProps.CustomerOrderMessage.Trim() == "") return "Null"; else return "\'" + mtProps.CustomerOrderMessage.Trim().Replace("\'", "\'\'") + "\'";
         case "MinOrderFromCustomer":
           if (mtProps.MinOrderFromCustomer == 0) return "Null"; else return mtProps.MinOrderFromCustomer.ToString(CultureInfo.InvariantCulture);
         case "MinOrderToVendor":
@@ -1026,11 +1026,11 @@ namespace ReconInventoryCountAdminBO
         case "CurrencyId":
           if (mtProps.CurrencyId == 0) return "Null"; else return mtProps.CurrencyId.ToString();
         case "CostingMethod":
-          return "\'" + mtProps.CostingMethod.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.CostingMethod.Trim().Replace("\'", "\'\'") + "\'";
         case "TotalWeight":
           return mtProps.TotalWeight.ToString(CultureInfo.InvariantCulture);
         case "WeightUnits":
-          return "\'" + mtProps.WeightUnits.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.WeightUnits.Trim().Replace("\'", "\'\'") + "\'";
         case "DimLength":
           if (mtProps.DimLength == 0) return "Null"; else return mtProps.DimLength.ToString(CultureInfo.InvariantCulture);
         case "DimWidth":
@@ -1038,9 +1038,9 @@ namespace ReconInventoryCountAdminBO
         case "DimHeight":
           if (mtProps.DimHeight == 0) return "Null"; else return mtProps.DimHeight.ToString(CultureInfo.InvariantCulture);
         case "DimUnits":
-          return "\'" + mtProps.DimUnits.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.DimUnits.Trim().Replace("\'", "\'\'") + "\'";
         case "ItemType":
-          return "\'" + mtProps.ItemType.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.ItemType.Trim().Replace("\'", "\'\'") + "\'";
         case "StockroomId":
           if (mtProps.StockroomId == 0) return "Null"; else return mtProps.StockroomId.ToString();
         case "StockroomBinId":
@@ -1048,19 +1048,19 @@ namespace ReconInventoryCountAdminBO
         case "PickLead":
           return mtProps.PickLead.ToString();
         case "PickLeadOffset":
-          return "\'" + mtProps.PickLeadOffset.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.PickLeadOffset.Trim().Replace("\'", "\'\'") + "\'";
         case "DeletedFlag":
-          if (mtProps.DeletedFlag.ToString().Trim() == "") return "Null"; else return "\'" + mtProps.DeletedFlag.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          if (mtProps.DeletedFlag.Trim() == "") return "Null"; else return "\'" + mtProps.DeletedFlag.Trim().Replace("\'", "\'\'") + "\'";
         case "MaxRepairCost":
           return mtProps.MaxRepairCost.ToString(CultureInfo.InvariantCulture);
         case "RepairEstRequired":
-          return "\'" + mtProps.RepairEstRequired.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.RepairEstRequired.Trim().Replace("\'", "\'\'") + "\'";
         case "SubRepair":
-          return "\'" + mtProps.SubRepair.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.SubRepair.Trim().Replace("\'", "\'\'") + "\'";
         case "PublishToWeb":
-          return "\'" + mtProps.PublishToWeb.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.PublishToWeb.Trim().Replace("\'", "\'\'") + "\'";
         case "Featured":
-          return "\'" + mtProps.Featured.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.Featured.Trim().Replace("\'", "\'\'") + "\'";
         case "FeatureFrom":
           if (mtProps.FeatureFrom == DateTime.Parse("1900/01/01")) return "Null"; else return "\'" + mtProps.FeatureFrom.ToString(sDateFormat, CultureInfo.InvariantCulture) + "\'";
         case "FeatureTo":
@@ -1068,9 +1068,9 @@ namespace ReconInventoryCountAdminBO
         case "AvgRating":
           return mtProps.AvgRating.ToString(CultureInfo.InvariantCulture);
         case "AlwaysInStock":
-          return "\'" + mtProps.AlwaysInStock.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.AlwaysInStock.Trim().Replace("\'", "\'\'") + "\'";
         case "IsCalibrated":
-          return "\'" + mtProps.IsCalibrated.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          return "\'" + mtProps.IsCalibrated.Trim().Replace("\'", "\'\'") + "\'";
         case "CalibrationInterval":
           return mtProps.CalibrationInterval.ToString();
         case "CalibrationId":
@@ -1082,7 +1082,7 @@ namespace ReconInventoryCountAdminBO
         case "PMSubTA":
           if (mtProps.PMSubTA == 0) return "Null"; else return mtProps.PMSubTA.ToString();
         case "PMExpectedRec":
-          if (mtProps.PMExpectedRec.ToString().Trim() == "") return "Null"; else return "\'" + mtProps.PMExpectedRec.ToString().Trim().Replace("\'", "\'\'") + "\'";
+          if (mtProps.PMExpectedRec.Trim() == "") return "Null"; else return "\'" + mtProps.PMExpectedRec.Trim().Replace("\'", "\'\'") + "\'";
         default: 
           return "";
       }

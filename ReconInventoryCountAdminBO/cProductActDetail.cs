@@ -205,13 +205,13 @@ namespace ReconInventoryCountAdminBO
                     return mtProps.ExtendedCost.ToString(CultureInfo.InvariantCulture);
 
                 case "Status":
-                    if (mtProps.Status.ToString().Trim() == "")
+                    if (mtProps.Status.Trim() == "")
                     {
                         return "Null";
                     }
                     else
                     {
-                        return ("'" + mtProps.Status.ToString().Trim().Replace("'", "''") + "'");
+                        return ("'" + mtProps.Status.Trim().Replace("'", "''") + "'");
                     }
 
                 case "LotNumber":
@@ -291,13 +291,13 @@ namespace ReconInventoryCountAdminBO
                     return mtProps.ExAmount.ToString(CultureInfo.InvariantCulture);
 
                 case "IsConsignment":
-                    return ("'" + mtProps.IsConsignment.ToString().Trim().Replace("'", "''") + "'");
+                    return ("'" + mtProps.IsConsignment.Trim().Replace("'", "''") + "'");
 
                 case "PhysicalCount":
                     return mtProps.PhysicalCount.ToString(CultureInfo.InvariantCulture);
 
                 case "StockReserved":
-                    return ("'" + mtProps.StockReserved.ToString().Trim().Replace("'", "''") + "'");
+                    return ("'" + mtProps.StockReserved.Trim().Replace("'", "''") + "'");
 
                 case "ResFileNumberId":
                     if (mtProps.ResFileNumberId == 0)
@@ -310,13 +310,13 @@ namespace ReconInventoryCountAdminBO
                     }
 
                 case "ResFileNumberType":
-                    if (mtProps.ResFileNumberType.ToString().Trim() == "")
+                    if (mtProps.ResFileNumberType.Trim() == "")
                     {
                         return "Null";
                     }
                     else
                     {
-                        return ("'" + mtProps.ResFileNumberType.ToString().Trim().Replace("'", "''") + "'");
+                        return ("'" + mtProps.ResFileNumberType.Trim().Replace("'", "''") + "'");
                     }
 
                 case "ResCustomerOrderId":

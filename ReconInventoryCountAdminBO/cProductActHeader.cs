@@ -615,19 +615,19 @@ namespace ReconInventoryCountAdminBO
                     }
 
                 case "TransactionType":
-                    return ("'" + mtProps.TransactionType.ToString().Trim().Replace("'", "''") + "'");
+                    return ("'" + mtProps.TransactionType.Trim().Replace("'", "''") + "'");
 
                 case "Posted":
-                    return ("'" + mtProps.Posted.ToString().Trim().Replace("'", "''") + "'");
+                    return ("'" + mtProps.Posted.Trim().Replace("'", "''") + "'");
 
                 case "Comments":
-                    if (mtProps.Comments.ToString().Trim() == "")
+                    if (mtProps.Comments.Trim() == "")
                     {
                         return "Null";
                     }
                     else
                     {
-                        return ("'" + mtProps.Comments.ToString().Trim().Replace("'", "''") + "'");
+                        return ("'" + mtProps.Comments.Trim().Replace("'", "''") + "'");
                     }
 
                 case "CustomerOrderId":
@@ -671,13 +671,13 @@ namespace ReconInventoryCountAdminBO
                     }
 
                 case "ApprovalStatus":
-                    if (mtProps.ApprovalStatus.ToString().Trim() == "")
+                    if (mtProps.ApprovalStatus.Trim() == "")
                     {
                         return "Null";
                     }
                     else
                     {
-                        return ("'" + mtProps.ApprovalStatus.ToString().Trim().Replace("'", "''") + "'");
+                        return ("'" + mtProps.ApprovalStatus.Trim().Replace("'", "''") + "'");
                     }
 
                 case "ApprovedById":
@@ -721,13 +721,13 @@ namespace ReconInventoryCountAdminBO
                     }
 
                 case "IsManual":
-                    if (mtProps.IsManual.ToString().Trim() == "")
+                    if (mtProps.IsManual.Trim() == "")
                     {
                         return "Null";
                     }
                     else
                     {
-                        return ("'" + mtProps.IsManual.ToString().Trim().Replace("'", "''") + "'");
+                        return ("'" + mtProps.IsManual.Trim().Replace("'", "''") + "'");
                     }
 
                 case "CompanyId":

@@ -412,7 +412,7 @@ namespace ReconInventoryCountAdminBO
                 case "ProductId": return (mtProps.ProductId.ToString());
                 case "Qty": return (mtProps.Qty.ToString(CultureInfo.InvariantCulture));
                 case "ComponentId": return (mtProps.ComponentId.ToString());
-                case "FixedCost": return ('\'' + mtProps.FixedCost.ToString().Trim().Replace("'", "''") + '\'');
+                case "FixedCost": return ('\'' + mtProps.FixedCost.Trim().Replace("'", "''") + '\'');
                 case "UnitCost": return (mtProps.UnitCost.ToString(CultureInfo.InvariantCulture));
                 case "CurrencyId": if (mtProps.CurrencyId == 0) { return ("Null"); } else { return (mtProps.CurrencyId.ToString()); }
                 case "SubCost": return (mtProps.SubCost.ToString(CultureInfo.InvariantCulture));

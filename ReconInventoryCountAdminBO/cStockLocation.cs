@@ -421,15 +421,15 @@ namespace ReconInventoryCountAdminBO
 				case "StockLocationId":
 					return "'" + mtProps.StockLocationId.ToString() + "'";
 				case "Name":
-					return "'" + mtProps.Name.ToString().Trim().Replace("'", "''") + "'";
+					return "'" + mtProps.Name.Trim().Replace("'", "''") + "'";
 				case "StockroomId":
 					return mtProps.StockroomId.ToString();
 				case "StockroomBinId":
 					return mtProps.StockroomBinId.ToString();
 				case "StockroomDeleted":
-					return "'" + mtProps.StockroomDeleted.ToString().Trim().Replace("'", "''") + "'";
+					return "'" + mtProps.StockroomDeleted.Trim().Replace("'", "''") + "'";
 				case "BinDeleted":
-					return "'" + mtProps.BinDeleted.ToString().Trim().Replace("'", "''") + "'";
+					return "'" + mtProps.BinDeleted.Trim().Replace("'", "''") + "'";
 				default:
 					return "";
 			}
