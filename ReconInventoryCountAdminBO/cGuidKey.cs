@@ -395,16 +395,16 @@ namespace ReconInventoryCountAdminBO
 					BOGlobals.conn.Open();
 				}
 				sql = string.Format("exec zsp_GuidKeyDelete '{0}', {1}, {2}, {3}, '', {4}", mtProps.GuidKeyId, InsertValues(), miAuditLevel, mlUID, hardDelete);
-				System.Data.SqlClient.SqlCommand sqlCommit;
+				System.Data.SqlClient.SqlCommand sqlDelete;
 				if (!BOGlobals.gbInTransaction)
 				{
-					sqlCommit = new System.Data.SqlClient.SqlCommand(sql, BOGlobals.conn);
+					sqlDelete = new System.Data.SqlClient.SqlCommand(sql, BOGlobals.conn);
 				}
 				else
 				{
-					sqlCommit = new System.Data.SqlClient.SqlCommand(sql, BOGlobals.conn, BOGlobals.trans);
+					sqlDelete = new System.Data.SqlClient.SqlCommand(sql, BOGlobals.conn, BOGlobals.trans);
 				}
-				sqlCommit.ExecuteNonQuery();
+				sqlDelete.ExecuteNonQuery();
 				if (!BOGlobals.gbInTransaction)
 				{
 					BOGlobals.conn.Close();
@@ -421,16 +421,16 @@ namespace ReconInventoryCountAdminBO
 					BOGlobals.conn.Open();
 				}
 				sql = string.Format("exec zsp_GuidKeyDelete '{0}', {1}, {2}, {3}, '{4}', {5}", mtProps.GuidKeyId, InsertValues(), miAuditLevel, mlUID, sCriteria.Replace("'", "''"), hardDelete);
-				System.Data.SqlClient.SqlCommand sqlCommit;
+				System.Data.SqlClient.SqlCommand sqlDelete;
 				if (!BOGlobals.gbInTransaction)
 				{
-					sqlCommit = new System.Data.SqlClient.SqlCommand(sql, BOGlobals.conn);
+					sqlDelete = new System.Data.SqlClient.SqlCommand(sql, BOGlobals.conn);
 				}
 				else
 				{
-					sqlCommit = new System.Data.SqlClient.SqlCommand(sql, BOGlobals.conn, BOGlobals.trans);
+					sqlDelete = new System.Data.SqlClient.SqlCommand(sql, BOGlobals.conn, BOGlobals.trans);
 				}
-				sqlCommit.ExecuteNonQuery();
+				sqlDelete.ExecuteNonQuery();
 				if (!BOGlobals.gbInTransaction)
 				{
 					BOGlobals.conn.Close();
@@ -563,9 +563,9 @@ namespace ReconInventoryCountAdminBO
 					sql = "SELECT " + LoadFields() + " FROM zzGuidKey GuidKey WHERE zzAction = 'D' AND zzTs > '" + dFrom.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' AND zzTs < '" + dTo.ToString("yyyy/MM/dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' ORDER BY zzTs";
 					sqlSelect = new System.Data.SqlClient.SqlCommand(sql, BOGlobals.conn, BOGlobals.trans);
 				}
-				System.Data.SqlClient.SqlDataAdapter sqlCommit = new System.Data.SqlClient.SqlDataAdapter(sqlSelect);
+				System.Data.SqlClient.SqlDataAdapter sqlAdapter = new System.Data.SqlClient.SqlDataAdapter(sqlSelect);
 				ds = new System.Data.DataSet();
-				sqlCommit.Fill(ds, "GuidKey");
+				sqlAdapter.Fill(ds, "GuidKey");
 				iRowCount = ds.Tables["GuidKey"].Rows.Count;
 				if (iRowCount != 0)
 				{
